@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AsyncTask : MonoBehaviour 
+{
+	void Awake () 
+	{
+		DontDestroyOnLoad (gameObject);
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace FluffyUnderware.Curvy
+{
+    public enum CurvyUpdateMethod
+    {
+        Update,
+        LateUpdate,
+        FixedUpdate,
+        None
+    }
+}
