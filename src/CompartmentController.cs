@@ -223,13 +223,11 @@ public class CompartmentController : MonoBehaviour
 						GameController.trackManager.removeTrackItem (this.GetComponent<TrackItem> ());
 						GameController.trackManager.AddTrackItem (this.GetComponent<TrackItem> ());
 						switch (nextTrackItem.trackItemType) {
-						case (TrackItemType.TrackExtender):
+						case (TrackItemType.trackchange):
 								changeTrack (nextTrackItem);
 								if ((trainController.isReverse == false) && (connected_items [1] == null)) {
 										trainController.pathFinder.track_item_crossed (nextTrackItem, trainController.GetComponent<TrackItem> ());
 								}
-								break;
-						case (TrackItemType.Generic):
 								break;
 						default:
 								break;

@@ -71,7 +71,7 @@ public class ConnectingTrack : MonoBehaviour
 				bool removesub=true;
 				if (next != null) {
 
-						if (next.trackItemType == TrackItemType.TrackExtender) {
+						if (next.trackItemType == TrackItemType.trackchange) {
 								if (this.transform == next.transform.parent) {
 										removesub = false;
 								}
@@ -116,7 +116,7 @@ public class ConnectingTrack : MonoBehaviour
 
 
 				if (next != null) {
-						if (next.trackItemType == TrackItemType.TrackExtender) {
+						if (next.trackItemType == TrackItemType.trackchange) {
 								if (next.gameObject.transform.parent == current.gameObject.transform.parent) {
 										if (train.GetComponent<TrainController>().isLog) {
 												Debug.Log ("Subscribe Track Change true:" + train.name + " item :" + current.name + " connnector:" + this.name);

@@ -300,7 +300,7 @@ public class CreateShadow : MonoBehaviour
             // box.
             this.shadowCamera.nearClipPlane = -num;
             this.shadowCamera.farClipPlane = num;
-            this.shadowProjector.orthoGraphicSize = num;
+            this.shadowProjector.orthographicSize = num;
             // With num 6 and areaSiez 10, the projector clips from -1.08 to 8.92 along its view
             // direction.
             this.shadowProjector.nearClipPlane = -num * 0.18f;

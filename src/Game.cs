@@ -38,7 +38,7 @@ public class Game : MonoBehaviour
 
 	public static TrackSet trackSet;
 
-	public static PathFinder pathfinder;
+	public static TrainPathFinder pathfinder;
 
 	public static TierData tierData;
 
@@ -444,7 +444,7 @@ public class Game : MonoBehaviour
 		{
 			peopleManager = GameObject.Find("PeopleManager").GetComponent<PeopleManager>();
 		}
-		pathfinder = base.gameObject.AddComponent<PathFinder>();
+		pathfinder = base.gameObject.AddComponent<TrainPathFinder>();
 		messagingSystem.init();
 		StartCoroutine(SpawnPlayer());
 		StartCoroutine(SpawnEnemy());

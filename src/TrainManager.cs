@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Curvy;
-using Curvy.Controller;
 using System;
 using UnityEngine.UI;
 

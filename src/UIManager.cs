@@ -83,19 +83,19 @@ public class UIManager : MonoBehaviour {
             case MenuType.mainMenu:
                 MenuList[(int)menuType].GetComponent<MainMenu>().DrawScreen();
                 break;
-            case MenuType.engineSelectionMenu:
+            case MenuType.EngineSelectionMenu:
                 MenuList[(int)menuType].GetComponent<EngineSelectionMenu>().DrawScreen();
                 break;
-            case MenuType.compartmentSelection:
+            case MenuType.CompartmentSelectionMenu:
             	MenuList[(int)menuType].GetComponent<CompartmentSelectionMenu>().DrawScreen();
             	break;
-            case MenuType.QuickModeMenu:
+            case MenuType.quickmode:
             	MenuList[(int)menuType].GetComponent<QuickModeMenu>().DrawScreen();
             	break;
             case MenuType.optionsMenu:
                 MenuList[(int)menuType].GetComponent<OptionsMenu>().DrawScreen();
                 break;
-            case MenuType.loadingScreen:
+            case MenuType.LoadingScreen:
                 MenuList[(int)menuType].GetComponent<LoadingScreen>().DrawScreen();
                 break;
         }

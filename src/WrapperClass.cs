@@ -41,7 +41,7 @@ public class WrapperClass : MonoBehaviour {
 		for(int i =0; i<total_packages;i++){
 			if(GUI.Button(new Rect(offset*(i+1) + bwidth*i,Screen.height/2,bwidth,Screen.height/5),"Asset "+i+"from local"))
 			{
-				if(assMan.checkIfExists(i)!=dataExists.No){
+				if(assMan.checkIfExists(i)!=CheckResult.not_downloaded){
 					assMan.downloadResultEvent += this.onDownloaded;
 					StartCoroutine(assMan.LoadAssetFromLocal(i));
 				}else{
@@ -53,7 +53,7 @@ public class WrapperClass : MonoBehaviour {
 		for(int i =0; i<total_packages;i++){
 			if(GUI.Button(new Rect(offset*(i+1) + bwidth*i,Screen.height/1.3f,bwidth,Screen.height/5),"Delete Asset "+i))
 			{
-				if(assMan.checkIfExists(i)!=dataExists.No){
+				if(assMan.checkIfExists(i)!=CheckResult.not_downloaded){
 					assMan.deleteLocalData(i);
 				}else{
 					Debug.Log("Does not exist");

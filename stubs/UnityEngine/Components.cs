@@ -1,0 +1,258 @@
+/*
+ * Stand-in for the engine's components and assets the scripts touch: cameras (with the projection
+ * the input code needs), box colliders and Physics.Raycast, and plain holders for lights, sound,
+ * animation, rendering and rigid bodies. Nothing is drawn, played or simulated.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, ARGB1555 = 10 }
+	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public Color backgroundColor;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public RenderTexture targetTexture;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
+		float fixedAspect;
+		public float aspect { get { return fixedAspect > 0f ? fixedAspect : (float)Screen.width / Screen.height; } set { fixedAspect = value; } }
+		public static Camera main
+		{
+			get { return (Camera)FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).enabled && ((Camera)c).tag == "MainCamera"); }
+		}
+		public static Camera mainCamera { get { return main; } }
+		public void SetReplacementShader(Shader shader, string tag) { }
+		public void ResetReplacementShader() { }
+		public void Render() { }
+
+		float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f); }
+		public Vector3 WorldToScreenPoint(Vector3 world)
+		{
+			Vector3 p = transform.InverseTransformDirection(world - transform.position);
+			float h = HalfHeight(p.z);
+			if (h == 0f) h = 1e-6f;
+			return new Vector3((p.x / (h * aspect) + 1f) / 2f * Screen.width, (p.y / h + 1f) / 2f * Screen.height, p.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 screen)
+		{
+			float h = HalfHeight(screen.z);
+			Vector3 local = new Vector3((screen.x / Screen.width * 2f - 1f) * h * aspect, (screen.y / Screen.height * 2f - 1f) * h, screen.z);
+			return transform.position + transform.TransformDirection(local);
+		}
+		public Ray ScreenPointToRay(Vector3 screen)
+		{
+			if (orthographic)
+				return new Ray(ScreenToWorldPoint(new Vector3(screen.x, screen.y, nearClipPlane)), transform.forward);
+			Vector3 far = ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin;
+		Vector3 dir;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
+		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true, isTrigger;
+		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, -1); }
+		/// Against the enabled BoxColliders of active objects: the nearest hit.
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			hit = new RaycastHit { distance = float.PositiveInfinity };
+			foreach (BoxCollider box in Object.FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>())
+			{
+				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+				Transform t = box.transform;
+				Vector3 o = t.InverseTransformPoint(ray.origin) - box.center;
+				Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
+				float near = float.NegativeInfinity, far = float.PositiveInfinity;
+				bool miss = false;
+				for (int axis = 0; axis < 3 && !miss; axis++)
+				{
+					float oa = axis == 0 ? o.x : axis == 1 ? o.y : o.z, da = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
+					float half = (axis == 0 ? box.size.x : axis == 1 ? box.size.y : box.size.z) / 2f;
+					if (Mathf.Abs(da) < 1e-9f) { miss = oa < -half || oa > half; continue; }
+					float t1 = (-half - oa) / da, t2 = (half - oa) / da;
+					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (miss || near > far || far < 0f) continue;
+				Vector3 point = t.TransformPoint(o + d * Mathf.Max(near, 0f) + box.center);
+				float distance = (point - ray.origin).magnitude;
+				if (distance <= maxDistance && distance < hit.distance) hit = new RaycastHit { point = point, distance = distance, collider = box };
+			}
+			return hit.collider != null;
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity, force, torque;
+		public float mass = 1f, drag, angularDrag;
+		public bool isKinematic, useGravity = true;
+		public RigidbodyConstraints constraints;
+		public void AddForce(Vector3 f) { force += f; }
+		public void AddForce(Vector3 f, ForceMode mode) { force += f; }
+		public void AddTorque(Vector3 t) { torque += t; }
+		public void AddTorque(Vector3 t, ForceMode mode) { torque += t; }
+	}
+
+	public class Light : Behaviour
+	{
+		public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f;
+		public Color color = Color.white;
+	}
+
+	public class AudioClip : Object { }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f;
+		public bool loop, mute, playOnAwake = true;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip c) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+	}
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		public float speed = 1f;
+		public void SetInteger(string name, int value) { integers[name] = value; }
+		public int GetInteger(string name) { return integers.TryGetValue(name, out int v) ? v : 0; }
+		public void StopPlayback() { }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+		public static void SetGlobalColor(string name, Color value) { }
+	}
+	public class Texture : Object { public int width, height; }
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+	public class RenderTexture : Texture
+	{
+		public int depth;
+		public bool useMipMap;
+		public RenderTextureFormat format;
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+		public bool Create() { return true; }
+		public void Release() { }
+	}
+	public class Material : Object
+	{
+		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		public Shader shader;
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(string contents) { }
+		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+		public void SetTexture(string name, Texture value) { textures[name] = value; }
+		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+		public void SetColor(string name, Color value) { color = value; }
+	}
+	public class Renderer : Component
+	{
+		Material[] mats = { new Material((Shader)null) };
+		public bool enabled = true, castShadows, receiveShadows;
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(transform.lossyScale, Vector3.one)); } }
+		public Material material { get { return mats[0]; } set { mats[0] = value; } }
+		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
+		public Material[] materials { get { return mats; } set { mats = value; } }
+		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class Projector : Behaviour
+	{
+		public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 60f, aspectRatio = 1f, orthographicSize = 10f;
+		public bool orthographic;
+		public int ignoreLayers;
+		public Material material;
+	}
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+	}
+	public class Sprite : Object { }
+	public class Font : Object { }
+
+	public static class RenderSettings
+	{
+		public static Color ambientLight, fogColor;
+		public static float fogDensity;
+		public static bool fog;
+		public static Material skybox;
+	}
+	public static class SystemInfo
+	{
+		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
+	}
+	public static class StaticBatchingUtility
+	{
+		public static void Combine(GameObject staticBatchRoot) { }
+		public static void Combine(GameObject[] objects, GameObject staticBatchRoot) { }
+	}
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+	}
+
+	public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+}
