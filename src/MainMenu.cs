@@ -27,6 +27,7 @@ public class MainMenu : MonoBehaviour
 
 		for (int ch = 0; ch < 4; ch++) {
 			int index = ch;
+			btns [ch].onClick.RemoveAllListeners ();
 			btns [ch].onClick.AddListener (
 				delegate {
 					ButtonClicked (index);

@@ -40,9 +40,11 @@ namespace UnityEngine
 		}
 		public static IEnumerable<GameObject> Hierarchy() { return SceneObjects(); }
 
-		/// Clears every object, scene, template and coroutine, and the clock (for tests).
+		/// Clears every object (stale references then compare equal to null), scene, template and coroutine, and the clock (for tests).
 		public static void Reset()
 		{
+			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+			foreach (Object o in resources.Values) o.destroyed = true;
 			objects.Clear(); coroutines.Clear(); pendingDestroys.Clear(); scenes.Clear(); sceneOrder.Clear(); resources.Clear();
 			levelToLoad = null; QuitRequested = false; LoadedLevelName = ""; building = 0;
 			Time.Reset(); Input.SetState(Vector3.zero, false, new Touch[0]); GUI.enabled = true;
