@@ -118,12 +118,14 @@ public class AccBrakeControls : MonoBehaviour
                     if (hitinfo.collider.gameObject == accCollider)
                     {
                         initPos = Input.mousePosition;
+                        oldAccCounter = accCounter;
                         inputFlag = true;
                     }
 
                     if (hitinfo.collider.gameObject == brakeCollider)
                     {
                         binitPos = Input.mousePosition;
+                        oldBrakeCounter = brakeCounter;
                         binputFlag = true;
                     }
                 }

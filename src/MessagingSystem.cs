@@ -1,8 +1,11 @@
 /*
  * The in-game alert panel: distance, speed and limit readouts with their labels and units, the
  * signal light and its display, and the parents that group the readouts. It comes as a child of
- * the InputController prefab. Not the same as MessageSystem, the message board. Only the members
- * other scripts use are declared so far; the behaviour is not written yet.
+ * the InputController prefab. Not the same as MessageSystem, the message board. The arrays are
+ * indexed by AlertType: 0 signal distance, 1 track-change distance, 2 speed limit, 3 speed,
+ * 4 distance to the station, 5 distance to the speed limit, 6 throttle, 7 next speed limit.
+ * PlayerTrainManager shows the signal panel, the track-change readout and panel 5 by range itself;
+ * PathFound shows or hides the panels that belong to a route: 1, 2, 4 and 7.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,11 +29,41 @@ public class MessagingSystem : MonoBehaviour
 
 	public GameObject[] text_parent;
 
+	/// <summary>
+	/// The state before any train is near an item and before the player has a route: the signal
+	/// panel and the track-change readout hidden, and the route's panels hidden.
+	/// </summary>
 	public void init()
 	{
+		text_parent[0].SetActive(false);
+		SignalDisplay.SetActive(false);
+		SignalLight.SetActive(false);
+		alertText[1].gameObject.SetActive(false);
+		alertLabel[1].gameObject.SetActive(false);
+		alertUnit[1].gameObject.SetActive(false);
+		PathFound(false);
 	}
 
 	public void PathFound(bool ss)
 	{
+		// The track-change readout keeps its own state inside panel 1, so the panel can be toggled
+		// here. The signal panel is left alone: PlayerTrainManager keeps it by range, with or
+		// without a route.
+		text_parent[1].SetActive(ss);
+		text_parent[2].SetActive(ss);
+		text_parent[4].SetActive(ss);
+		text_parent[7].SetActive(ss);
+		if (ss)
+		{
+			// SpeedLimitLabelFlash hides the label, instead of flashing it, while the waiting view
+			// is open.
+			alertLabel[2].gameObject.SetActive(true);
+		}
+		else
+		{
+			// PlayerTrainManager shows panel 5 again when an item is in range, and keeps it hidden
+			// while the waiting view is open.
+			text_parent[5].SetActive(false);
+		}
 	}
 }

@@ -7,5 +7,5 @@ public class TrackData
 {
 	public CurvySpline track;
 
-	public List<TrackItem> track_items;
+	public List<TrackItem> track_items = new List<TrackItem>();
 }
