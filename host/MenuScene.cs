@@ -69,7 +69,7 @@ public static class MenuScene
 		{
 			GameObject manager = new GameObject("TrainManager");
 			manager.AddComponent<TrainManager>();
-			Make("TrainSpawner", manager).AddComponent<TrainSpawner>();
+			RunScene.BuildTrains(Make("TrainSpawner", manager).AddComponent<TrainSpawner>());
 			return manager;
 		});
 		EngineHost.RegisterResource("Asset0/AdObject", () =>

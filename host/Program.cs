@@ -22,6 +22,7 @@ public static class Program
 		{
 			if (args[i] == "--data") data = args[i + 1];
 			else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1], Invariant));
+			else if (args[i] == "--assets") ToolScenes.AssetsFile = Path.GetFullPath(args[i + 1]);
 			else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
 		}
 		Application.persistentDataPath = Path.GetFullPath(data);
@@ -49,10 +50,11 @@ public static class Program
 		{
 			case "show": return Show();
 			case "click":
-				Button button = Active<Button>().FirstOrDefault(b => b.name == rest || PathOf(b.transform).EndsWith("/" + rest));
-				if (button == null) return "no active button " + rest;
-				string clicked = PathOf(button.transform);
-				button.onClick.Invoke();
+				Component target = (Component)Active<Button>().FirstOrDefault(b => Named(b, rest)) ?? Active<DefaultPreviewButton>().FirstOrDefault(b => Named(b, rest));
+				if (target == null) return "no active button " + rest;
+				string clicked = PathOf(target.transform);
+				if (target is Button button) button.onClick.Invoke();
+				else ((DefaultPreviewButton)target).Click();
 				EngineHost.RunFrame();
 				return "clicked " + clicked;
 			case "key":
@@ -113,6 +115,8 @@ public static class Program
 	{
 		return EngineHost.Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
 	}
+
+	static bool Named(Component c, string name) { return c.name == name || PathOf(c.transform).EndsWith("/" + name); }
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 

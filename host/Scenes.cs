@@ -9,6 +9,11 @@ public static class Scenes
 	{
 		EngineHost.RegisterScene("Menu", MenuScene.Build);
 		EngineHost.RegisterScene("TrackSet0", RunScene.Build);
+		EngineHost.RegisterScene("AssetBundles", ToolScenes.BuildAssetBundles);
+		EngineHost.RegisterScene("TrainBuilder", ToolScenes.BuildTrainBuilder);
+		EngineHost.RegisterScene("Preview", ToolScenes.BuildPreview);
+		EngineHost.RegisterScene("FlyCam", ToolScenes.BuildFlyCam);
+		EngineHost.RegisterScene("StationFigure", ToolScenes.BuildStationFigure);
 		MenuScene.RegisterResources();
 		RunResources.Register();
 	}

@@ -79,6 +79,13 @@ public class AssetsManager : MonoBehaviour
 
     public void Initialize()
     {
+        foreach (AssetType at in current_asset_bundles)
+        {
+            AssetTypeMono mono = gameObject.AddComponent<AssetTypeMono>();
+            mono.setValues(at);
+            asset_bundles_temp.Add(mono);
+        }
+        isInitialized = true;
     }
 	
     public IEnumerator LoadAsset(int i)

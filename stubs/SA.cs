@@ -23,6 +23,9 @@ public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 public class DefaultPreviewButton : MonoBehaviour {
 	public event Action ActionClick;
 
+	/// The host's hook: a click on the button.
+	public void Click() { OnClick(); }
+
 	protected virtual void OnClick() {
 		Action handler = ActionClick;
 		if (handler != null) handler();

@@ -97,8 +97,9 @@ namespace UnityEngine
 			hit = new RaycastHit { distance = float.PositiveInfinity };
 			foreach (BoxCollider box in Object.FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>())
 			{
-				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
 				Transform t = box.transform;
+				Vector3 scale = t.lossyScale;
+				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0 || scale.x * scale.y * scale.z == 0f) continue;
 				Vector3 o = t.InverseTransformPoint(ray.origin) - box.center;
 				Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;

@@ -54,10 +54,11 @@ namespace UnityEngine
 		public static string SceneName(int index) { return sceneOrder[index]; }
 
 		/// Registers a Resources template: what the builder makes is an asset, in no scene and with no life cycle.
-		public static void RegisterResource(string path, Func<Object> builder)
+		public static void RegisterResource(string path, Func<Object> builder) { resources[path] = Asset(builder); }
+		internal static Object Asset(Func<Object> builder)
 		{
 			building--;
-			try { resources[path] = builder(); }
+			try { return builder(); }
 			finally { building++; }
 		}
 		internal static Object LoadResource(string path) { return resources.TryGetValue(path, out Object o) ? o : null; }
@@ -118,6 +119,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = Method(mb.GetType(), name);
 			if (m == null) return false;
+			var sw = System.Diagnostics.Stopwatch.StartNew();
 			try
 			{
 				object result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
@@ -125,10 +127,16 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			catch (Exception e) { Debug.LogException(e); }
+			string k = mb.GetType().Name + "." + name; Prof.TryGetValue(k, out long v); Prof[k] = v + sw.ElapsedTicks;
 			return true;
 		}
 
 		static List<MonoBehaviour> Running()
+		{
+			var rsw = System.Diagnostics.Stopwatch.StartNew();
+			try { return Running0(); } finally { Prof.TryGetValue("~running", out long v); Prof["~running"] = v + rsw.ElapsedTicks; }
+		}
+		static List<MonoBehaviour> Running0()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject g in SceneObjects().ToList())
@@ -148,16 +156,22 @@ namespace UnityEngine
 		}
 
 		/// Runs one frame of game time.
+		public static Dictionary<string, long> Prof = new Dictionary<string, long>();
 		public static void RunFrame()
 		{
+			var fsw = System.Diagnostics.Stopwatch.StartNew();
 			Time.Advance();
 			foreach (MonoBehaviour mb in Running())
 				if (!mb.started && mb.awoken && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
 			Broadcast("FixedUpdate");
+			Prof.TryGetValue("~frame.fixed", out long v0); Prof["~frame.fixed"] = v0 + fsw.ElapsedTicks;
 			Broadcast("Update");
+			Prof.TryGetValue("~frame.update", out long v1); Prof["~frame.update"] = v1 + fsw.ElapsedTicks;
 			ResumeCoroutines();
+			Prof.TryGetValue("~frame.co", out long v2); Prof["~frame.co"] = v2 + fsw.ElapsedTicks;
 			Broadcast("LateUpdate");
 			Broadcast("OnGUI");
+			Prof.TryGetValue("~frame.total", out long v3); Prof["~frame.total"] = v3 + fsw.ElapsedTicks;
 			GUI.pressed = null;
 			foreach (KeyValuePair<Object, float> p in pendingDestroys.ToList())
 				if (p.Value <= Time.time) { pendingDestroys.Remove(p); DestroyNow(p.Key); }

@@ -181,7 +181,7 @@ namespace UnityEngine
 		public AssetBundle(byte[] data) { names = Encoding.UTF8.GetString(data).Split('\n').Select(n => n.Trim()).Where(n => n != "").ToArray(); }
 		public AssetBundleRequest LoadAsync(string name, Type type)
 		{
-			return new AssetBundleRequest { asset = !destroyed && names.Contains(name) ? new GameObject(name) : null };
+			return new AssetBundleRequest { asset = !destroyed && names.Contains(name) ? EngineHost.Asset(() => new GameObject(name)) : null };
 		}
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	[Serializable]
 	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
@@ -66,6 +67,7 @@ namespace UnityEngine.UI
 	}
 	public class Button : Selectable
 	{
+		[Serializable]
 		public class ButtonClickedEvent : Events.UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}

@@ -281,6 +281,8 @@ namespace UnityEngine
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Tan(float f) => (float)Math.Tan(f);
+		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		public const float Infinity = float.PositiveInfinity;
 	}
 
 	public struct Color
