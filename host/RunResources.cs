@@ -30,7 +30,7 @@ public static class RunResources
 			GameObject g = new GameObject("WeatherInitialiser");
 			WeatherInitialiser weather = g.AddComponent<WeatherInitialiser>();
 			weather.nightDiffuse = new Material[0];
-			weather.bounds = new GameObject[0];
+			weather.bounds = Roofs(g);
 			weather.tree = new Material[0];
 			return g;
 		});
@@ -77,6 +77,27 @@ public static class RunResources
 			string name = sky;
 			EngineHost.RegisterResource(name, () => new Texture2D(1024, 512) { name = name });
 		}
+	}
+
+	/// The station roofs (RunScene's stations 1 to 4 at 200, 1200, …), each over a station's platforms
+	/// on one side: under one the rain is shown outside.
+	static GameObject[] Roofs(GameObject parent)
+	{
+		GameObject[] roofs = new GameObject[8];
+		for (int i = 0; i < 4; i++)
+		{
+			float at = 200f + 1000f * i;
+			roofs[2 * i] = Roof("Roof" + (i + 1) + "_Up", parent, at - 40f, 7.5f, 25f);
+			roofs[2 * i + 1] = Roof("Roof" + (i + 1) + "_Down", parent, at + 40f, 27.5f, 15f);
+		}
+		return roofs;
+	}
+
+	static GameObject Roof(string name, GameObject parent, float x, float z, float width)
+	{
+		GameObject g = Make(name, parent, x, 4f, z);
+		g.AddComponent<BoxCollider>().size = new Vector3(90f, 8f, width);
+		return g;
 	}
 
 	static AudioSource Sound(GameObject g)
@@ -141,8 +162,8 @@ public static class RunResources
 		pause.RenderCamButton = pause.RenderCam_Btn.gameObject;
 		pause.no_path_message = MakeText("NoPathMessage", root, " ").gameObject;
 		pause.debriefingMenu = MakeImage("DebriefingMenu", root).gameObject;
-		// Clones share a button's click event with the template, so OK finds the running HUD through Game.
-		MakeButton("OK", pause.debriefingMenu).onClick.AddListener(() => Game.inputController.pauseMenuManager.debriefingOK());
+		// A clone's button gets its own click event, without the template's listeners: the OK button wires itself when its clone wakes.
+		MakeButton("OK", pause.debriefingMenu).gameObject.AddComponent<DebriefingOKButton>();
 		pause.debriefingMenu.SetActive(false);
 
 		input.loadingScreenGame = MakeImage("LoadingScreenGame", root).gameObject;
@@ -244,4 +265,10 @@ public static class RunResources
 		Make("minimize", root, 0.8f, 0.45f, 0.91f).AddComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.01f);
 		return root;
 	}
+}
+
+/// Wires the debriefing menu's OK button of the running HUD to PauseMenuManager.debriefingOK.
+public class DebriefingOKButton : MonoBehaviour
+{
+	void Awake() { GetComponent<Button>().onClick.AddListener(() => Game.inputController.pauseMenuManager.debriefingOK()); }
 }

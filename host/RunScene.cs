@@ -11,10 +11,12 @@
  * routes they reserve (a platform of the next station, the signals and crossovers on the way);
  * the player reserves its first leg before they do.
  * Crossovers after each station: up, 2 to 3 (leaving at 150 past the platform, joining at 210)
- * and 3 to 4 (80 to 140); down, 5 to 6 (150 to 210). From platform 2 the player's first leg goes to
- * platform 3 (2 at the next station has an AI train); from 3 its next leg goes over to 4 before the
- * AI trains' crossover joins 3, and no AI route reaches 4. Down, AI trains stand only at station 4,
- * which a run down never passes again.
+ * and 3 to 4 (80 to 140); down, 5 to 6 (150 to 210). From platform 2 the player's first leg goes
+ * over to 3 where 2 at the next station has an AI train; from 3 its next leg can go over to 4 before
+ * the AI trains' crossover joins 3, and no AI route reaches 4. Down, AI trains stand only at
+ * station 4, which a run down never passes again. A train turned round at a terminus goes back
+ * over a return crossover: from each up platform of station 4 to a down track, from the down
+ * platforms of station 1 to the tracks of platforms 1 and 4.
  * On each track and leg: starter signal 40 past the platform, home signal 150 before the next;
  * speed limits 30 km/h from the platform to 250 past it, 80 on the line, 40 from 250 before the
  * next platform; buffers 20 from each end. Every platform has 80 units clear behind it.
@@ -41,6 +43,8 @@ public static class RunScene
 
 	public static void Build()
 	{
+		// The scene's lighting settings, which the weather changes: no fog.
+		RenderSettings.fog = false;
 		Make("TrackManager").AddComponent<TrackManager>();
 		Make("GameController").AddComponent<GameController>();
 		Make("Gameinstantiator").AddComponent<Gameinstantiator>();
@@ -74,6 +78,8 @@ public static class RunScene
 		sun.AddComponent<Light>();
 		// WeatherInitialiser switches the lightning on for a storm.
 		sun.AddComponent<Lightning>().enabled = false;
+		// The thunder clips the lightning plays at the camera.
+		sun.GetComponent<Lightning>().LightningSounds = new List<AudioClip> { new AudioClip { name = "Thunder0" }, new AudioClip { name = "Thunder1" } };
 		Make("NightLight", null, 0f, 50f).AddComponent<Light>();
 		Make("RainOutside").AddComponent<MeshRenderer>();
 		foreach (string weather in new[] { "Rain", "Storm" })
@@ -149,6 +155,18 @@ public static class RunScene
 			// Running backward: from platform 5 at 150 past the station to platform 6 at 210.
 			Crossover(connectors, "Crossover" + (i + 2) + "_P5_P6", down6, down5, stationAt[i + 1] - 210f);
 		}
+		// Back from the termini, for trains turned round there: running backward from platforms 1 and 2
+		// of station 4 onto the track of platform 5, from 3 and 4 onto 6 (leaving 240 to 300 before the
+		// station, joining 60 further on); running forward from platforms 5 and 6 of station 1 onto 1
+		// and 4 (180 to 240 past it).
+		Track[] ups = { up1, up2, up3, up4 };
+		for (int i = 0; i < ups.Length; i++)
+		{
+			Track down = i < 2 ? down5 : down6;
+			Crossover(connectors, "Return4_P" + ups[i].platform + "_P" + down.platform, down, ups[i], stationAt[3] - 300f - 20f * i);
+		}
+		Crossover(connectors, "Return1_P5_P1", down5, up1, stationAt[0] + 180f);
+		Crossover(connectors, "Return1_P6_P4", down6, up4, stationAt[0] + 180f);
 	}
 
 	/// An object placed on a track at a distance, as SplineAlign keeps it.
@@ -285,7 +303,8 @@ public static class RunScene
 		Make("UltralightBeam", g, 0f, 2f, front - 10f).AddComponent<MeshRenderer>();
 		Make("TrainCabin", g, 0f, 2f, front + 1.5f).AddComponent<MeshRenderer>();
 		// The camera places look ahead, toward the front.
-		Make("pos0", Ahead(Make("campos0", g, 0.5f, 2.6f, front + 1.5f)));
+		// The cabin camera's yaw range starts 15 below campos0's own yaw (CamRotate): pos0 turns ahead.
+		Ahead(Make("pos0", Make("campos0", g, 0.5f, 2.6f, front + 1.5f)));
 		Ahead(Make("campos1", g, -0.5f, 2.6f, front + 1.2f));
 		Ahead(Make("campos2", g, 0f, 2.2f, front - 0.2f));
 		Ahead(Make("campos5", g, 0f, 4f, front + 3f));

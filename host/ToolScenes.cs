@@ -2,7 +2,8 @@
  * The tools' scenes, each loaded with `load NAME`: "AssetBundles" (the bundle list comes from the
  * file named by --assets), "TrainBuilder" (the run's models and walkers, read from the TrainManager
  * template), "Preview" (the preview buttons, the back button and the UI sizers), "FlyCam" (a camera
- * flying round waypoints) and "StationFigure" (a figure keyed by 0 to 3, a measured model).
+ * flying round waypoints) and "StationFigure" (a figure keyed by 0 to 3, a measured model and its
+ * shadow).
  */
 using System.IO;
 using UnityEngine;
@@ -106,7 +107,8 @@ public static class ToolScenes
 		Make("Waypoint3", waypoints, 0f, 0f, 60f);
 	}
 
-	/// A station figure whose animation the keys 0 to 3 pick, and a model 16 long that measures itself.
+	/// A station figure whose animation the keys 0 to 3 pick, and a model 16 long that measures itself;
+	/// a light casts the model's shadow (CreateShadow on layer 9, InitShadow naming the model).
 	public static void BuildStationFigure()
 	{
 		Make("Main Camera", null, 0f, 1f, -10f).AddComponent<Camera>().tag = "MainCamera";
@@ -117,5 +119,13 @@ public static class ToolScenes
 		model.transform.localScale = new Vector3(16f, 4f, 3f);
 		model.AddComponent<MeshRenderer>();
 		model.AddComponent<meshlength>();
+		model.layer = 9;
+		GameObject light = Make("Directional Light", null, 0f, 10f);
+		light.transform.localEulerAngles = new Vector3(60f, 30f, 0f);
+		light.AddComponent<Light>();
+		CreateShadow shadow = light.AddComponent<CreateShadow>();
+		shadow.areaB = light.transform;
+		shadow.shadowDrawLayer = 1 << 9;
+		light.AddComponent<InitShadow>().train = model;
 	}
 }

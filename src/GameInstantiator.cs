@@ -52,9 +52,7 @@ public class Gameinstantiator : MonoBehaviour
 			}
 		}
 		GameObject[] staticObjects = GameObject.FindGameObjectsWithTag("static");
-		// The loop starts at 1, so the first object returned for the static tag is neither marked
-		// static nor batched.
-		for (int i = 1; i < staticObjects.Length; i++)
+		for (int i = 0; i < staticObjects.Length; i++)
 		{
 			staticObjects[i].gameObject.isStatic = true;
 			StaticBatchingUtility.Combine(staticObjects[i].gameObject);

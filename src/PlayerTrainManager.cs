@@ -560,6 +560,7 @@ public class PlayerTrainManager : MonoBehaviour
 			} else {
 				
 				GameObject dependantTrain = trainController.pathFinder.dependantTrain.gameObject;
+				dependantTrainsList.Clear ();
 				dependantTrainsList.Add (dependantTrain);
 				while (dependantTrain.GetComponent<TrainPathFinder> ().dependantTrain != null) {
 					dependantTrain = dependantTrain.GetComponent<TrainPathFinder> ().dependantTrain.gameObject;
@@ -990,7 +991,8 @@ public class PlayerTrainManager : MonoBehaviour
 		try {
 			if (Game.RenderTrainCam != null) {
 				if (Game.RenderTrainCam.activeInHierarchy) {
-					currentTarget.GetComponent<AITrainManager> ().soundActive = true;
+					if (currentTarget != gameObject)
+						currentTarget.GetComponent<AITrainManager> ().soundActive = true;
 					if (Input.GetMouseButtonDown (0)) {
 						r = Game.RenderTrainCam.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 						if (Physics.Raycast (r, out hitinfo)) {

@@ -1,7 +1,7 @@
 /*
  * A track signal whose state lives in actualState. After Start sets it to red, a coroutine raises
- * signalStateChangedEvent with the current state every 1.5 to 3.2 seconds until the game is seen
- * paused. The signal drops to red when crossedSignal finds no subscribers on its TrackItem.
+ * signalStateChangedEvent with the current state every 1.5 to 3.2 seconds, through pauses too. The
+ * signal drops to red when crossedSignal finds no subscribers on its TrackItem.
  */
 using UnityEngine;
 using System.Collections;
@@ -28,7 +28,7 @@ public class SignalController : MonoBehaviour {
 
 	IEnumerator changeState()
 	{
-		while (!PauseMenuManager.isGamePause) {
+		while (true) {
 			yield return null;
 			if (signalStateChangedEvent != null)
 				signalStateChangedEvent (actualState);

@@ -80,11 +80,13 @@ namespace UnityEngine
 	{
 		public bool enabled = true, isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
+		/// The box's world bounds (its rotation left out).
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
 	}
 
 	public static class Physics
@@ -144,7 +146,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
+		float level = 1f;
+		/// Kept within 0 to 1, as the engine keeps it.
+		public float volume { get { return level; } set { level = Mathf.Clamp(value, 0f, 1f); } }
+		public float pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
@@ -196,7 +201,8 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(string contents) { }
+		/// A material whose shader is made from the given shader source.
+		public Material(string contents) { shader = new Shader(); }
 		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }

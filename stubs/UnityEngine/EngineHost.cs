@@ -119,7 +119,6 @@ namespace UnityEngine
 		{
 			MethodInfo m = Method(mb.GetType(), name);
 			if (m == null) return false;
-			var sw = System.Diagnostics.Stopwatch.StartNew();
 			try
 			{
 				object result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
@@ -127,21 +126,21 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			catch (Exception e) { Debug.LogException(e); }
-			string k = mb.GetType().Name + "." + name; Prof.TryGetValue(k, out long v); Prof[k] = v + sw.ElapsedTicks;
 			return true;
 		}
 
+		/// The scripts of the active scene objects, in hierarchy order; an inactive object's subtree is skipped whole.
 		static List<MonoBehaviour> Running()
 		{
-			var rsw = System.Diagnostics.Stopwatch.StartNew();
-			try { return Running0(); } finally { Prof.TryGetValue("~running", out long v); Prof["~running"] = v + rsw.ElapsedTicks; }
-		}
-		static List<MonoBehaviour> Running0()
-		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject g in SceneObjects().ToList())
-				if (g.activeInHierarchy) list.AddRange(g.components.OfType<MonoBehaviour>());
+			foreach (GameObject g in objects.Where(g => !g.isAsset && !g.destroyed && g.transform.parent == null).ToList()) AddRunning(g, list);
 			return list;
+		}
+		static void AddRunning(GameObject g, List<MonoBehaviour> list)
+		{
+			if (!g.activeSelf || g.destroyed) return;
+			foreach (Component c in g.components) if (c is MonoBehaviour mb) list.Add(mb);
+			foreach (Transform child in g.transform.children.ToArray()) AddRunning(child.gameObject, list);
 		}
 		static void Broadcast(string name)
 		{
@@ -156,22 +155,16 @@ namespace UnityEngine
 		}
 
 		/// Runs one frame of game time.
-		public static Dictionary<string, long> Prof = new Dictionary<string, long>();
 		public static void RunFrame()
 		{
-			var fsw = System.Diagnostics.Stopwatch.StartNew();
 			Time.Advance();
 			foreach (MonoBehaviour mb in Running())
 				if (!mb.started && mb.awoken && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
 			Broadcast("FixedUpdate");
-			Prof.TryGetValue("~frame.fixed", out long v0); Prof["~frame.fixed"] = v0 + fsw.ElapsedTicks;
 			Broadcast("Update");
-			Prof.TryGetValue("~frame.update", out long v1); Prof["~frame.update"] = v1 + fsw.ElapsedTicks;
 			ResumeCoroutines();
-			Prof.TryGetValue("~frame.co", out long v2); Prof["~frame.co"] = v2 + fsw.ElapsedTicks;
 			Broadcast("LateUpdate");
 			Broadcast("OnGUI");
-			Prof.TryGetValue("~frame.total", out long v3); Prof["~frame.total"] = v3 + fsw.ElapsedTicks;
 			GUI.pressed = null;
 			foreach (KeyValuePair<Object, float> p in pendingDestroys.ToList())
 				if (p.Value <= Time.time) { pendingDestroys.Remove(p); DestroyNow(p.Key); }
@@ -331,7 +324,8 @@ namespace UnityEngine
 			if (type.IsClass && type.IsSerializable && !(value is Delegate) && type.GetConstructor(Type.EmptyTypes) != null && type.Assembly != typeof(object).Assembly)
 			{
 				object n = Activator.CreateInstance(type);
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(n, CopyValue(f.GetValue(value), map));
+				for (Type t = type; t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) f.SetValue(n, CopyValue(f.GetValue(value), map));
 				return n;
 			}
 			return value;
