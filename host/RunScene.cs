@@ -7,15 +7,15 @@
  * Platforms 1 to 4 (the up tracks) are for trains running forward, 5 and 6 (the down tracks) for
  * trains running backward; each terminus platform also has an item facing the way back. Game puts
  * a train at the first free platform in hierarchy order: a run starts on platform 2 (or 5), and AI
- * trains stand on platforms 2 and 1 at stations 1 to 3 and on 5 and 6 at station 4, keeping the
- * routes they reserve (a platform of the next station, the signals and crossovers on the way);
+ * trains start on platforms 2 and 1 at stations 1 to 3 and on 5 and 6 at station 4, each reserving
+ * its route (a platform of the next station, the signals and crossovers on the way) as it goes;
  * the player reserves its first leg before they do.
  * Crossovers after each station: up, 2 to 3 (leaving at 150 past the platform, joining at 210)
  * and 3 to 4 (80 to 140); down, 5 to 6 (150 to 210). From platform 2 the player's first leg goes
  * over to 3 where 2 at the next station has an AI train; from 3 its next leg can go over to 4 before
- * the AI trains' crossover joins 3, and no AI route reaches 4. Down, AI trains stand only at
- * station 4, which a run down never passes again. A train turned round at a terminus goes back
- * over a return crossover: from each up platform of station 4 to a down track, from the down
+ * the AI trains' crossover joins 3, and no AI train's first route reaches 4. Down, AI trains start
+ * only at station 4, which a run down never passes again. A train turned round at a terminus goes
+ * back over a return crossover: from each up platform of station 4 to a down track, from the down
  * platforms of station 1 to the tracks of platforms 1 and 4.
  * On each track and leg: starter signal 40 past the platform, home signal 150 before the next;
  * speed limits 30 km/h from the platform to 250 past it, 80 on the line, 40 from 250 before the
