@@ -109,6 +109,7 @@ public static class MenuScene
 		data.nameValue = kind.ToUpper() + " " + (id + 1);
 		data.TrainImage = Blank(kind + (id + 1));
 		data.isDownloaded = true;
+		data.gameObject.AddComponent<trainRotation>();
 		return data.gameObject;
 	}
 

@@ -106,6 +106,17 @@ public class ToolTests : HostTest
 	}
 
 	[Fact]
+	public void MenuPreviewModelsTurn()
+	{
+		Do("click QuickMode");
+		Transform shown = Menu.MenuObjects.GetComponentsInChildren<trainRotation>()[0].transform;
+		Vector3 before = shown.forward;
+		Do("wait 1");
+		Vector3 after = shown.forward;
+		Assert.InRange(System.Math.Acos(before.x * after.x + before.y * after.y + before.z * after.z) * 180 / System.Math.PI, 30, 50);
+	}
+
+	[Fact]
 	public void BuilderCouplesUpToSevenCoachesBehindTheEngine()
 	{
 		Do("load TrainBuilder", "click Engine2");
