@@ -31,10 +31,16 @@ public class AITrainManager : MonoBehaviour
 	/// </summary>
 	public float braking = 7f;
 
+	/// <summary>
+	/// km/h across a track changer (MessageSystem's message 27).
+	/// </summary>
 	public float changer_speed = 30f;
 
 	public float halt_seconds = 10f;
 
+	/// <summary>
+	/// Within this distance of the player's train it is near it.
+	/// </summary>
 	public float near_distance = 1200f;
 
 	/// <summary>
@@ -48,13 +54,19 @@ public class AITrainManager : MonoBehaviour
 
 	EnginePowerCalculation power;
 
+	/// <summary>
+	/// The speed limit it runs under: the last one it has seen ahead, at first the changer speed.
+	/// </summary>
 	float limit;
 
 	bool halting;
 
 	float approach;
 
-	const float kmph = 0.205f;
+	/// <summary>
+	/// Walker units a second in one km/h, as PlayerTrainManager.ApplySpeeds has it.
+	/// </summary>
+	const float units_per_kmph = 0.205f;
 
 	void Start ()
 	{
@@ -94,7 +106,7 @@ public class AITrainManager : MonoBehaviour
 			state = AIState.approchingTrackchanger;
 		}
 
-		train.current_speed = (train.direction == Direction.forward ? speed : -speed) * kmph;
+		train.current_speed = (train.direction == Direction.forward ? speed : -speed) * units_per_kmph;
 		train.MyUpdate (soundActive);
 	}
 
@@ -205,8 +217,8 @@ public class AITrainManager : MonoBehaviour
 	/// </summary>
 	float curve (float distance, float to)
 	{
-		float a = braking * kmph;
-		return Mathf.Sqrt (to * kmph * to * kmph + 2f * a * Mathf.Max (distance, 0f)) / kmph;
+		float a = braking * units_per_kmph, v = to * units_per_kmph;
+		return Mathf.Sqrt (v * v + 2f * a * Mathf.Max (distance, 0f)) / units_per_kmph;
 	}
 
 	/// <summary>
@@ -222,6 +234,9 @@ public class AITrainManager : MonoBehaviour
 		return Mathf.Infinity;
 	}
 
+	/// <summary>
+	/// Waits at the station, then takes the next one on as its target and looks for the route there.
+	/// </summary>
 	IEnumerator atStation (TrackItem station)
 	{
 		halting = true;

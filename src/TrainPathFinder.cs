@@ -136,7 +136,7 @@ public class TrainPathFinder : MonoBehaviour
 			{
 				Debug.Log("path finding done");
 			}
-			isPossibilitiesFound = true;
+			isPossibilitiesFound = paths.Count > 0;
 		}
 		yield return null;
 		if (isPossibilitiesFound)

@@ -20,7 +20,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static long counter;
 		static int building;
 		static string levelToLoad;
@@ -107,7 +107,7 @@ namespace UnityEngine
 
 		internal static MethodInfo Method(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			(Type, string) key = (type, name);
 			if (methods.TryGetValue(key, out MethodInfo m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
@@ -145,7 +145,7 @@ namespace UnityEngine
 		static void Broadcast(string name)
 		{
 			foreach (MonoBehaviour mb in Running())
-				if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, name, null);
+				if (Method(mb.GetType(), name) != null && mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, name, null);
 		}
 
 		/// Sends OnApplicationPause to every script, as when the app goes to the background and back.
