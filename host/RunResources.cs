@@ -162,8 +162,8 @@ public static class RunResources
 		pause.RenderCamButton = pause.RenderCam_Btn.gameObject;
 		pause.no_path_message = MakeText("NoPathMessage", root, " ").gameObject;
 		pause.debriefingMenu = MakeImage("DebriefingMenu", root).gameObject;
-		// A clone's button gets its own click event, without the template's listeners: the OK button wires itself when its clone wakes.
-		MakeButton("OK", pause.debriefingMenu).gameObject.AddComponent<DebriefingOKButton>();
+		// Wired to the running HUD's menu: the template's own PauseMenuManager never runs.
+		MakeButton("OK", pause.debriefingMenu).onClick.AddListener(() => Game.inputController.pauseMenuManager.debriefingOK());
 		pause.debriefingMenu.SetActive(false);
 
 		input.loadingScreenGame = MakeImage("LoadingScreenGame", root).gameObject;
@@ -267,8 +267,3 @@ public static class RunResources
 	}
 }
 
-/// Wires the debriefing menu's OK button of the running HUD to PauseMenuManager.debriefingOK.
-public class DebriefingOKButton : MonoBehaviour
-{
-	void Awake() { GetComponent<Button>().onClick.AddListener(() => Game.inputController.pauseMenuManager.debriefingOK()); }
-}
