@@ -476,7 +476,7 @@ public class PlayerTrainManager : MonoBehaviour
 
 	public IEnumerator ReassigningPositionLoop ()
 	{
-		while (!PauseMenuManager.isGamePause) {
+		while (true) {
 			yield return new WaitForSeconds (3f);
 			if (!trainController.checkIfConnectingSpline ()) {
 				ReassigningPosition (gameObject.GetComponent<TrackItem> ());
@@ -539,7 +539,7 @@ public class PlayerTrainManager : MonoBehaviour
 	public IEnumerator RenderCamCoroutine ()
 	{
 		bool signalRedCheck = false;
-		while (!PauseMenuManager.isGamePause) {
+		while (true) {
 			yield return new WaitForSeconds (2);
 			signalRedCheck = false;
 			
@@ -645,7 +645,7 @@ public class PlayerTrainManager : MonoBehaviour
 
 	IEnumerator ReverseBufferCheckCoroutine ()
 	{
-		while (!PauseMenuManager.isGamePause) {
+		while (true) {
 			yield return new WaitForSeconds (0.4f);
 			if (gameState == GameState.playing && speed > 0 && trainController.isReverse) {
 				ReverseBufferCheck ();

@@ -769,7 +769,7 @@ public class TrainPathFinder : MonoBehaviour
 
 	private IEnumerator refreshTimer()
 	{
-		while (!PauseMenuManager.isGamePause)
+		while (true)
 		{
 			if (refreshState != RefreshState.recently_refreshed)
 			{

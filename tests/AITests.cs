@@ -126,6 +126,8 @@ public class AITests : HostTest
 	{
 		Begin();
 		WaitFor(() => Says("PASSENGERS HAVE BOARDED; YOU MAY PROCEED"), 20f, 1f);
+		// A pause longer than the run's checks, which go on after it.
+		Do("key Escape", "wait 3", "key Escape");
 		TrainController player = Game.player.GetComponent<TrainController>(), ai = Train("Track2", 1200f);
 		// The AI train takes the player's starter signal before the player looks for its route again.
 		TrackItem starter = player.pathFinder.selected_path.path.First(i => i.trackItemType == TrackItemType.Signal);

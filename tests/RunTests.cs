@@ -40,6 +40,15 @@ public class RunTests : HostTest
 		Assert.NotNull(Train.pathFinder.selected_path);
 	}
 
+	/// A pause from the pause menu, longer than the run's checks, which go on after it.
+	void Pause(float seconds)
+	{
+		Do("key Escape");
+		Assert.True(PauseMenuManager.isGamePause);
+		Run(seconds);
+		Do("key Escape");
+	}
+
 	/// Drags the accelerator lever from the point `show` gives by dy (clamped to 0..100 %).
 	void Lever(int dy)
 	{
@@ -136,6 +145,7 @@ public class RunTests : HostTest
 	public void LeverDrivesTheTrainAcrossTheSwitchedCrossover()
 	{
 		Begin();
+		Pause(5);
 		TrackItem me = Train.GetComponent<TrackItem>();
 		List<TrackItem> path = Train.pathFinder.selected_path.path.ToList();
 		TrackItem starter = path.First(i => i.trackItemType == TrackItemType.Signal), cp = path.First(i => i.trackItemType == TrackItemType.trackchange);
@@ -168,6 +178,9 @@ public class RunTests : HostTest
 		Assert.DoesNotContain(cp, Train.pathFinder.selected_path.path);
 		Assert.True(Holds(path.Last(), me));
 		AssertOrderAndAdjacency();
+		// The coaches are set back to their spacing every few seconds: the train keeps its length.
+		Run(3, null, 1f);
+		Assert.InRange(Train.GetComponent<SplineWalkerDistance>().Distance - last.GetComponent<SplineWalkerDistance>().Distance - Player.Realigning_pos.Sum(), -0.02f, 0.02f);
 	}
 
 	[Fact]
@@ -303,6 +316,7 @@ public class RunTests : HostTest
 	public void BackingSlowlyIntoTheBufferCrashes()
 	{
 		Begin();
+		Pause(2);
 		Do("click Reverse");
 		AccBrakeControls lever = Game.inputController.accbrakecontrols;
 		Lever((int)(15f * Screen.width / lever.accLeverFactor));
