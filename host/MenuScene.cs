@@ -145,6 +145,8 @@ public static class MenuScene
 		// MainMenu wires the exit popup's buttons itself.
 		menu.exitMenu = Popup("Exit", m, out menu.exit_yes, out menu.exit_no, null, null);
 		menu.enjoyMenu = Popup("Enjoy", m, out menu.enjoy_yes, out menu.enjoy_no, menu.enjoyPopYes, menu.enjoyPopNo);
+		// The scene keeps the enjoy popup showing when it loads; its answers open the others.
+		menu.enjoyMenu.SetActive(true);
 		menu.rateMenu = Popup("Rate", m, out menu.rate_yes, out menu.rate_no, menu.ratePopYes, menu.ratePopNo);
 		menu.suggestionMenu = Popup("Suggestion", m, out menu.sugg_yes, out menu.sugg_no, menu.suggestPopYes, menu.suggestPopNo);
 	}

@@ -53,8 +53,12 @@ public static class Program
 				Component target = (Component)Active<Button>().FirstOrDefault(b => Named(b, rest)) ?? Active<DefaultPreviewButton>().FirstOrDefault(b => Named(b, rest));
 				if (target == null) return "no active button " + rest;
 				string clicked = PathOf(target.transform);
-				if (target is Button button) button.onClick.Invoke();
-				else ((DefaultPreviewButton)target).Click();
+				try
+				{
+					if (target is Button button) button.onClick.Invoke();
+					else ((DefaultPreviewButton)target).Click();
+				}
+				catch (Exception e) { Debug.LogException(e); }
 				EngineHost.RunFrame();
 				return "clicked " + clicked;
 			case "key":

@@ -31,16 +31,14 @@ public class MessagingSystem : MonoBehaviour
 
 	/// <summary>
 	/// The state before any train is near an item and before the player has a route: the signal
-	/// panel and the track-change readout hidden, and the route's panels hidden.
+	/// panel hidden and the route's panels hidden. The track-change readout is left shown, as
+	/// PlayerTrainManager takes it at the start.
 	/// </summary>
 	public void init()
 	{
 		text_parent[0].SetActive(false);
 		SignalDisplay.SetActive(false);
 		SignalLight.SetActive(false);
-		alertText[1].gameObject.SetActive(false);
-		alertLabel[1].gameObject.SetActive(false);
-		alertUnit[1].gameObject.SetActive(false);
 		PathFound(false);
 	}
 

@@ -1,9 +1,10 @@
 /*
- * Keeps, for each track spline, the track items on it in order of distance, and links each item to
- * its neighbours (adjacent_track_items, by Direction). Items add themselves at Start; vehicles
- * remove and add themselves as they change track. Every frame the vehicles' positions are read
- * from their walkers and the order and links are made right again. It also asks the trains to
- * refresh their routes and drops a train's subscriptions.
+ * Keeps, for each track spline, the track items on it in order of distance (a vehicle after the
+ * items at its own distance), and links each item to its neighbours (adjacent_track_items, by
+ * Direction). Items add themselves at Start; vehicles remove and add themselves as they change
+ * track. Every frame the vehicles' positions are read from their walkers and the order and links
+ * are made right again. It also asks the trains to refresh their routes and drops a train's
+ * subscriptions.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -69,7 +70,7 @@ public class TrackManager : MonoBehaviour
 				item.track_position = item.GetComponent<SplineWalkerDistance>().Distance;
 			}
 		}
-		data.track_items = data.track_items.OrderBy(item => item.track_position).ToList();
+		data.track_items = data.track_items.OrderBy(item => item.track_position).ThenBy(item => item.trackItemType == TrackItemType.Train || item.trackItemType == TrackItemType.Compartment).ToList();
 		for (int i = 0; i < data.track_items.Count; i++) {
 			data.track_items[i].adjacent_track_items[(int)Direction.backward] = i > 0 ? data.track_items[i - 1] : null;
 			data.track_items[i].adjacent_track_items[(int)Direction.forward] = i < data.track_items.Count - 1 ? data.track_items[i + 1] : null;

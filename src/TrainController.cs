@@ -4,9 +4,10 @@
  * CompartmentController does: it watches the item ahead, runs onto a connecting spline at a track
  * changer switched for it and back onto the main track at the connector's end. As it passes a
  * station, speed limit or signal it tells its TrainPathFinder (the last car reports the track
- * changers). It keeps the nearest item of each kind ahead (track_item, slots indexed like
- * TrackItemType: track changer, speed limit, station, signal). direction is the train's heading;
- * reverseTrain runs it the other way, its walker leading from the other end, and sets isReverse.
+ * changers; the head marks the route's track-change points it runs over as crossed). It keeps
+ * the nearest item of each kind ahead (track_item, slots indexed like TrackItemType: track
+ * changer, speed limit, station, signal). direction is the train's heading; reverseTrain runs it
+ * the other way, its walker leading from the other end, and sets isReverse.
  */
 using UnityEngine;
 
@@ -93,6 +94,7 @@ public class TrainController : MonoBehaviour
 		GetComponent<TrackItem> ().track_position = current_position;
 
 		GameController.trackManager.AddTrackItem (GetComponent<TrackItem> ());
+		pathFinder.itemCrossed (connectingTrack.connectedTrackItems [connect_id]);
 
 		is_connecting_spline = false;
 		nextTrackItem = null;
@@ -108,6 +110,7 @@ public class TrainController : MonoBehaviour
 
 		if (running () == connectingTrack.directionCompatible [ti_id]) {
 			if (connectingTrack.switchTracks || connectingTrack.force_change [ti_id]) {
+				pathFinder.itemCrossed (_ti);
 				is_connecting_spline = true;
 				current_track = connectingTrack.spline;
 				mysplinewalkerdistance.Spline = current_track;
@@ -166,12 +169,16 @@ public class TrainController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// An item at the vehicle's own position lies ahead of it only when it runs backward, as
+	/// TrackManager puts a vehicle after the items at its own distance.
+	/// </summary>
 	bool isAhead (TrackItem item, float position)
 	{
 		if (running () == Direction.forward) {
 			return position < item.track_position;
 		}
-		return position > item.track_position;
+		return position >= item.track_position;
 	}
 
 	public void Drive (float current_speed)

@@ -8,7 +8,7 @@ public class MenuTests : HostTest
 	public void StartShowsTheMainMenu()
 	{
 		string[] buttons = Do("show").Split('\n').Where(l => l.StartsWith("[button]")).ToArray();
-		Assert.Equal(new[] { "InstantMode", "QuickMode", "Store", "Options" }, buttons.Select(b => b.Split('/').Last()));
+		Assert.Equal(new[] { "InstantMode", "QuickMode", "Store", "Options", "EnjoyYes", "EnjoyNo" }, buttons.Select(b => b.Split('/').Last()));
 	}
 
 	[Fact]
@@ -80,13 +80,13 @@ public class MenuTests : HostTest
 	public void PopupButtonsDoWhatTheMainMenuSays()
 	{
 		MainMenu menu = Find<MainMenu>();
-		menu.enjoyMenu.SetActive(true);
+		Assert.True(menu.enjoyMenu.activeInHierarchy && !menu.rateMenu.activeSelf && !menu.suggestionMenu.activeSelf && !menu.exitMenu.activeSelf);
 		Do("click EnjoyYes");
 		Assert.True(menu.rateMenu.activeSelf && !menu.enjoyMenu.activeSelf);
 		Do("click RateNo");
 		Assert.False(menu.rateMenu.activeSelf);
-		menu.enjoyMenu.SetActive(true);
-		Do("click EnjoyNo");
+		Do("load Menu", "click EnjoyNo");
+		menu = Find<MainMenu>();
 		Assert.True(menu.suggestionMenu.activeSelf);
 		System.IO.StringWriter output = new System.IO.StringWriter();
 		System.IO.TextWriter console = System.Console.Out;

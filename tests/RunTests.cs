@@ -102,6 +102,8 @@ public class RunTests : HostTest
 		Assert.Equal("0", TextOf("trainspeed/text"));
 		Assert.Equal("30", TextOf("speedlimit/text"));
 		Assert.InRange(int.Parse(TextOf("next_station/text")), 950, 1050);
+		// The first leg's switched crossover is in range from the start: its readout shows.
+		Assert.InRange(int.Parse(TextOf("upcoming_trackchange/text")), 100, 250);
 		Assert.Equal("0%", TextOf("acceleration/text"));
 	}
 
@@ -157,7 +159,10 @@ public class RunTests : HostTest
 		Run(4);
 		Assert.InRange(Hud(3), 20, 40);
 		Assert.True(Hud(4) < distance);
-		Run(20, () => Train.is_connecting_spline);
+		// The distance to the station only falls, onto the crossover and off it.
+		bool rose = false;
+		Func<bool> off = () => { rose |= Hud(4) > distance; distance = Hud(4); return !Train.is_connecting_spline; };
+		Run(20, () => !off());
 		Assert.True(Train.current_track == crossover.spline && crossover.switchTracks);
 		Assert.Contains("OVERSPEEDING", said);
 		Assert.Contains("GOOD GOING", said);
@@ -165,7 +170,8 @@ public class RunTests : HostTest
 		Assert.Equal((0, SignalState.Red), (starter.getSubscribedNumber(), starter.GetComponent<SignalController>().state));
 		Assert.DoesNotContain(starter, Train.pathFinder.selected_path.path);
 		Assert.DoesNotContain(GameController.trackManager.tracks.First(t => t.track == from).track_items, i => i == me);
-		Run(20, () => !Train.is_connecting_spline);
+		Run(20, off);
+		Assert.False(rose);
 		Assert.True(Train.current_track == to);
 		Assert.InRange(Train.current_position, cp.transform.parent.GetChild(cp.transform.parent.childCount - 1).GetComponent<TrackItem>().track_position, cp.transform.parent.GetChild(cp.transform.parent.childCount - 1).GetComponent<TrackItem>().track_position + 40f);
 		AssertOrderAndAdjacency();
@@ -181,6 +187,19 @@ public class RunTests : HostTest
 		// The coaches are set back to their spacing every few seconds: the train keeps its length.
 		Run(3, null, 1f);
 		Assert.InRange(Train.GetComponent<SplineWalkerDistance>().Distance - last.GetComponent<SplineWalkerDistance>().Distance - Player.Realigning_pos.Sum(), -0.02f, 0.02f);
+	}
+
+	[Fact]
+	public void TrainStandingOnItsStationItemLeavesIt()
+	{
+		// Engine2 with 6 cars from the terminus STATION 4 stands exactly on its platform's item.
+		Do("click QuickMode", "click Engine2", "click Select", "click CarsUp", "click CarsUp", "click Select");
+		Do("click FromUp", "click FromUp", "click FromUp", "click ToDown", "click ToDown", "click ToDown", "click FromUp", "click Select");
+		Run(20, () => said.Contains("PASSENGERS HAVE BOARDED; YOU MAY PROCEED") && Player.doorState == DoorState.close);
+		Assert.Equal(Game.currentStation.track_position, Train.current_position);
+		DriveAndStop();
+		Run(10, () => said.Any(m => m.StartsWith("REACHED")));
+		Assert.Contains("REACHED:\t" + Game.tierData.cities[0][2], said);
 	}
 
 	[Fact]

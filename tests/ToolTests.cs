@@ -139,6 +139,14 @@ public class ToolTests : HostTest
 	}
 
 	[Fact]
+	public void AClickWhoseHandlerThrowsIsLoggedAndTheProgramGoesOn()
+	{
+		Do("load TrainBuilder");
+		Assert.Contains("NullReferenceException", Output(() => Do("click Coach1")));
+		Assert.StartsWith("clicked ", Do("click Engine2"));
+	}
+
+	[Fact]
 	public void BackButtonHidesInItsFirstSceneAndGoesBackThere()
 	{
 		Do("load Preview", "wait 0.1");
