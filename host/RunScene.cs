@@ -11,12 +11,14 @@
  * its route (a platform of the next station, the signals and crossovers on the way) as it goes;
  * the player reserves its first leg before they do.
  * Crossovers after each station: up, 2 to 3 (leaving at 150 past the platform, joining at 210)
- * and 3 to 4 (80 to 140); down, 5 to 6 (150 to 210). From platform 2 the player's first leg goes
- * over to 3 where 2 at the next station has an AI train; from 3 its next leg can go over to 4 before
- * the AI trains' crossover joins 3, and no AI train's first route reaches 4. Down, AI trains start
- * only at station 4, which a run down never passes again. A train turned round at a terminus goes
- * back over a return crossover: from each up platform of station 4 to a down track, from the down
- * platforms of station 1 to the tracks of platforms 1 and 4.
+ * and 3 to 4 (80 to 140; after station 2 it leaves 140 before station 3, joining 80 before it); down,
+ * 5 to 6 (150 to 210). From platform 2 the player's first leg goes over to 3 where 2 at the next
+ * station has an AI train. That AI train runs on 3 ahead of it to station 3, so every next leg of the
+ * player's from platform 3 of station 2 (straight on, or over to 4 just before station 3) is held
+ * until that train is clear of the crossover: with the saved defaults and seed 1 the waiting view
+ * opens at station 2. Down, AI trains start only at station 4, which a run down never passes again.
+ * A train turned round at a terminus goes back over a return crossover: from each up platform of
+ * station 4 to a down track, from the down platforms of station 1 to the tracks of platforms 1 and 4.
  * On each track and leg: starter signal 40 past the platform, home signal 150 before the next;
  * speed limits 30 km/h from the platform to 250 past it, 80 on the line, 40 from 250 before the
  * next platform; buffers 20 from each end. Every platform has 80 units clear behind it.
@@ -150,7 +152,7 @@ public static class RunScene
 		GameObject connectors = Make("Connectors", set);
 		for (int i = 0; i + 1 < stationAt.Length; i++)
 		{
-			Crossover(connectors, "Crossover" + (i + 1) + "_P3_P4", up3, up4, stationAt[i] + 80f);
+			Crossover(connectors, "Crossover" + (i + 1) + "_P3_P4", up3, up4, i == 1 ? stationAt[i + 1] - 140f : stationAt[i] + 80f);
 			Crossover(connectors, "Crossover" + (i + 1) + "_P2_P3", up2, up3, stationAt[i] + 150f);
 			// Running backward: from platform 5 at 150 past the station to platform 6 at 210.
 			Crossover(connectors, "Crossover" + (i + 2) + "_P5_P6", down6, down5, stationAt[i + 1] - 210f);

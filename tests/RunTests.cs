@@ -49,12 +49,26 @@ public class RunTests : HostTest
 		Do("key Escape");
 	}
 
+	/// The screen point at which `show` says a press hits the collider named name.
+	string Point(string name) => Do("show").Split('\n').First(l => l.Contains("/" + name + " at ")).Split(" at ")[1];
+
 	/// Drags the accelerator lever from the point `show` gives by dy (clamped to 0..100 %).
 	void Lever(int dy)
 	{
-		string line = Do("show").Split('\n').First(l => l.Contains("AccCollider at "));
-		string[] p = line.Substring(line.IndexOf(" at ") + 4).Split(' ');
+		string[] p = Point("AccCollider").Split(' ');
 		Do($"press {p[0]} {p[1]}", $"move {p[0]} {int.Parse(p[1]) + dy}", "release");
+	}
+
+	/// The README's play on the saved defaults (seed 1): full throttle for 69.5 s, then the brake to a stop at
+	/// STATION 2. The AI train ahead holds the crossover into STATION 3 that the next route takes: 15 s later the
+	/// waiting view is open while the passengers board.
+	void ArriveAtStation2WhileAnAITrainHoldsTheRoute()
+	{
+		Do("click QuickMode", "click Select", "click Select", "click Select", "wait 15");
+		Lever(2000);
+		Do("wait 69.5");
+		Lever(-2000);
+		Do("wait 15");
 	}
 
 	static int Hud(int alert) => int.Parse(Game.messagingSystem.alertText[alert].text.TrimEnd('%'));
@@ -315,6 +329,32 @@ public class RunTests : HostTest
 		Run(4);
 		Assert.Contains("STATION MISSED", said);
 		Assert.Equal("SKIPPED TARGET STATION; END OF SIMULATION", said.Last());
+	}
+
+	[Fact]
+	public void WaitingViewShowsWhoHoldsTheRouteAndTheStarterTurnsGreenOnceItIsFree()
+	{
+		ArriveAtStation2WhileAnAITrainHoldsTheRoute();
+		TrackItem me = Train.GetComponent<TrackItem>(), starter = Train.pathFinder.selected_path.path.First(i => i.trackItemType == TrackItemType.Signal);
+		TrainController ai = Train.pathFinder.selected_path.path.First(i => i.getSubscribedNumber() > 0 && i.getSubscribedItem(0) != me).getSubscribedItem(0).getTrainController();
+		Assert.NotNull(ai.GetComponent<AITrainManager>());
+		Assert.Equal(("waiting for " + ai.name, "Aerial view - " + ai.name, SignalState.Red), (TextOf("NoPathMessage"), TextOf("RenderCamText"), starter.GetComponent<SignalController>().state));
+		string toggle = Point("RenderCamSwitch"), minimize = Point("minimize");
+		Do("press " + toggle, "release");
+		Assert.Equal("Onboard view - " + ai.name, TextOf("RenderCamText"));
+		// It follows the train as it runs.
+		float at = ai.current_position;
+		Do("wait 2", "press " + toggle, "release");
+		Assert.Equal("Aerial view - " + ai.name, TextOf("RenderCamText"));
+		Assert.True(ai.current_position > at + 5f);
+		Do("press " + minimize, "release");
+		Assert.False(Game.RenderTrainCam.GetComponent<Camera>().enabled);
+		Do("click RenderCam");
+		Assert.True(Game.RenderTrainCam.GetComponent<Camera>().enabled);
+		// That train goes on: the route is free, the starter green, the view closed and the route's panels back.
+		Run(20, () => !Game.RenderTrainCam.activeInHierarchy, 1f);
+		Assert.Equal((SignalState.Green, " "), (starter.GetComponent<SignalController>().state, TextOf("NoPathMessage")));
+		Assert.True(Game.messagingSystem.text_parent[(int)AlertType.next_station].activeInHierarchy);
 	}
 
 	[Fact]
