@@ -16,8 +16,6 @@ public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 			return cached;
 		}
 	}
-
-	public static T Instance { get { return instance; } }
 }
 
 public class DefaultPreviewButton : MonoBehaviour {

@@ -22,14 +22,6 @@ public class CurvySpline : MonoBehaviour {
 		return position;
 	}
 
-	// Unit direction of the spline at a distance along it, clamped to [0, Length]; Vector3.forward
-	// when the spline has no segment of non-zero length.
-	public Vector3 GetTangent(float distance) {
-		Vector3 position, tangent;
-		Evaluate(distance, out position, out tangent);
-		return tangent;
-	}
-
 	// Puts target at the distance, looking along the tangent.
 	public void Place(Transform target, float distance) {
 		Vector3 position, tangent;

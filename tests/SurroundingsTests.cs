@@ -50,13 +50,13 @@ public class SurroundingsTests : HostTest
 				bool night = t == 4;
 				Light sun = WeatherInitialiser.dirLight;
 				Assert.Equal(night ? "sKY-18" : w == 0 ? sky[t] : w == 1 ? "sKY-2" : w > 2 ? "sKY-17" : null, GameObject.Find("Sky(Clone)").renderer.material.mainTexture?.name);
-				Assert.Equal(night ? C(11, 13, 12) : w == 0 ? back[t] : w == 1 ? C(115, 115, 115) : w == 2 ? Color.white : C(122, 122, 133), Game.RenderTrainCam.camera.backgroundColor);
+				Assert.Equal(night ? C(11, 13, 12) : w == 0 ? back[t] : w == 1 ? C(115, 115, 115) : w == 2 ? Color.white : C(122, 122, 133), Game.RenderTrainCam.GetComponent<Camera>().backgroundColor);
 				Assert.Equal(night ? C(25, 25, 25, 255) : w == 0 && t == 3 ? C(212, 167, 100, 255) : C(100, 100, 100, 255), RenderSettings.ambientLight);
 				Assert.Equal(night ? 0f : w == 1 || w > 2 ? 0.07f : intensity[t], sun.intensity);
 				Assert.True(night || Near(Quaternion.Euler(angle[t], 0f, 0f) * Vector3.forward, sun.transform.forward));
 				Assert.Equal((night, w == 2), (Active("NightLight"), RenderSettings.fog));
-				Assert.True(w != 2 || !night || RenderSettings.fogColor == C(15, 15, 15, 255));
-				Assert.Equal((w == 3, w == 4, w == 4), (CameraControls.Rain.audio.isPlaying, CameraControls.Storm.audio.isPlaying, sun.GetComponent<Lightning>().enabled));
+				Assert.True(w != 2 || !night || RenderSettings.fogColor.Equals(C(15, 15, 15, 255)));
+				Assert.Equal((w == 3, w == 4, w == 4), (CameraControls.Rain.GetComponent<AudioSource>().isPlaying, CameraControls.Storm.GetComponent<AudioSource>().isPlaying, sun.GetComponent<Lightning>().enabled));
 			}
 	}
 
@@ -92,14 +92,16 @@ public class SurroundingsTests : HostTest
 	}
 
 	/// The figures at the station's idle or sitting places (a walker near one), the master, the flag.
+	static IEnumerable<Transform> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild);
+
 	static GameObject[] Placed(TrackItem station)
 	{
 		Transform people = station.transform.Find("people");
-		GameObject[] placed = GameObject.Find("PeopleSample").transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.transform.position.x > -900f).ToArray();
+		GameObject[] placed = Children(GameObject.Find("PeopleSample").transform).Select(t => t.gameObject).Where(g => g.transform.position.x > -900f).ToArray();
 		foreach (GameObject g in placed)
 		{
 			int type = g.GetComponent<HumanMovement>()?.type ?? 4;
-			Assert.InRange(people.Find(type == 2 ? "Sitting Positions" : "Idle Positions").Cast<Transform>().Min(p => Vector3.Distance(p.position, g.transform.position)), 0f, type == 1 ? 2f : 0.01f);
+			Assert.InRange(Children(people.Find(type == 2 ? "Sitting Positions" : "Idle Positions")).Min(p => Vector3.Distance(p.position, g.transform.position)), 0f, type == 1 ? 2f : 0.01f);
 		}
 		Assert.InRange(placed.Length, 10, 12);
 		Assert.Equal(people.Find("stationMasterPoint").position, PeopleManager.stationMaster.transform.position);
@@ -184,7 +186,7 @@ public class SurroundingsTests : HostTest
 	{
 		Do("load StationFigure", "wait 1.9");
 		Projector projector = Find<Projector>();
-		Camera camera = projector.camera;
+		Camera camera = projector.GetComponent<Camera>();
 		Assert.False(projector.enabled || camera.enabled);
 		// After 2 s: fitted each frame round the model (16 long: 9.6 each way), turned as the light.
 		Transform model = Find<meshlength>().transform, light = GameObject.Find("Directional Light").transform;

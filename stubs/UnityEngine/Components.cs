@@ -9,10 +9,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, ARGB1555 = 10 }
-	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3 }
+	public enum RenderTextureFormat { ARGB1555 = 10 }
+	public enum RigidbodyConstraints { FreezeAll = 126 }
 
 	public class Camera : Behaviour
 	{
@@ -22,8 +21,7 @@ namespace UnityEngine
 		public Color backgroundColor;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
+		public float far { set { farClipPlane = value; } }
 		float fixedAspect;
 		public float aspect { get { return fixedAspect > 0f ? fixedAspect : (float)Screen.width / Screen.height; } set { fixedAspect = value; } }
 		public static Camera main
@@ -32,8 +30,6 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 		public void SetReplacementShader(Shader shader, string tag) { }
-		public void ResetReplacementShader() { }
-		public void Render() { }
 
 		float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f); }
 		public Vector3 WorldToScreenPoint(Vector3 world)
@@ -63,23 +59,18 @@ namespace UnityEngine
 		public Vector3 origin;
 		Vector3 dir;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
+		public Vector3 direction { get { return dir; } }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class BoxCollider : Collider
@@ -92,7 +83,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, -1); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, -1); }
 		/// Against the enabled BoxColliders of active objects: the nearest hit.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
 		{
@@ -118,7 +108,7 @@ namespace UnityEngine
 				if (miss || near > far || far < 0f) continue;
 				Vector3 point = t.TransformPoint(o + d * Mathf.Max(near, 0f) + box.center);
 				float distance = (point - ray.origin).magnitude;
-				if (distance <= maxDistance && distance < hit.distance) hit = new RaycastHit { point = point, distance = distance, collider = box };
+				if (distance <= maxDistance && distance < hit.distance) hit = new RaycastHit { distance = distance, collider = box };
 			}
 			return hit.collider != null;
 		}
@@ -126,42 +116,35 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity, force, torque;
-		public float mass = 1f, drag, angularDrag;
-		public bool isKinematic, useGravity = true;
+		public float mass = 1f;
+		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
-		public void AddForce(Vector3 f) { force += f; }
-		public void AddForce(Vector3 f, ForceMode mode) { force += f; }
-		public void AddTorque(Vector3 t) { torque += t; }
-		public void AddTorque(Vector3 t, ForceMode mode) { torque += t; }
+		public void AddForce(Vector3 f) { }
+		public void AddTorque(Vector3 t) { }
 	}
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f;
+		public float intensity = 1f;
 		public Color color = Color.white;
 	}
 
 	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		float level = 1f;
 		/// Kept within 0 to 1, as the engine keeps it.
 		public float volume { get { return level; } set { level = Mathf.Clamp(value, 0f, 1f); } }
 		public float pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 	public static class AudioListener
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public class Animator : Behaviour
@@ -175,53 +158,41 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static void SetGlobalColor(string name, Color value) { }
 	}
-	public class Texture : Object { public int width, height; }
+	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 	public class RenderTexture : Texture
 	{
-		public int depth;
 		public bool useMipMap;
 		public RenderTextureFormat format;
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-		public bool Create() { return true; }
-		public void Release() { }
+		public RenderTexture(int width, int height, int depth) { }
 	}
 	public class Material : Object
 	{
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Material(Shader shader) { this.shader = shader; }
 		/// A material whose shader is made from the given shader source.
 		public Material(string contents) { shader = new Shader(); }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-		public void SetTexture(string name, Texture value) { textures[name] = value; }
-		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
-		public void SetColor(string name, Color value) { color = value; }
+		public void SetTexture(string name, Texture value) { }
 	}
 	public class Renderer : Component
 	{
 		Material[] mats = { new Material((Shader)null) };
-		public bool enabled = true, castShadows, receiveShadows;
+		public bool enabled = true;
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(transform.lossyScale, Vector3.one)); } }
-		public Material material { get { return mats[0]; } set { mats[0] = value; } }
-		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
-		public Material[] materials { get { return mats; } set { mats = value; } }
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+		public Material material { get { return mats[0]; } }
+		public Material[] materials { get { return mats; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class Projector : Behaviour
 	{
-		public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 60f, aspectRatio = 1f, orthographicSize = 10f;
+		public float nearClipPlane = 0.1f, farClipPlane = 100f, orthographicSize = 10f;
 		public bool orthographic;
 		public int ignoreLayers;
 		public Material material;
@@ -229,7 +200,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 	public class Sprite : Object { }
 	public class Font : Object { }
@@ -239,7 +209,6 @@ namespace UnityEngine
 		public static Color ambientLight, fogColor;
 		public static float fogDensity;
 		public static bool fog;
-		public static Material skybox;
 	}
 	public static class SystemInfo
 	{
@@ -248,7 +217,6 @@ namespace UnityEngine
 	public static class StaticBatchingUtility
 	{
 		public static void Combine(GameObject staticBatchRoot) { }
-		public static void Combine(GameObject[] objects, GameObject staticBatchRoot) { }
 	}
 	public static class Gizmos
 	{

@@ -21,13 +21,11 @@ namespace UnityEngine
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-		static long counter;
 		static int building;
 		static string levelToLoad;
 		public static bool QuitRequested;
 		public static string LoadedLevelName = "";
 
-		internal static long NextOrder() { return ++counter; }
 		internal static void Register(GameObject g) { objects.Add(g); g.isAsset = building < 0; }
 		internal static IEnumerable<GameObject> SceneObjects() { return HierarchyOrder(objects.Where(g => !g.isAsset && !g.destroyed && g.transform.parent == null)); }
 		static IEnumerable<GameObject> HierarchyOrder(IEnumerable<GameObject> roots)

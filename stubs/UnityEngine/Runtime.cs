@@ -13,30 +13,25 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum RuntimePlatform { Android }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum KeyCode
 	{
-		None, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, Menu = 319
+		Escape = 27,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3,
+		Home = 278, Menu = 319
 	}
 
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float time, deltaTime;
 		public static float fixedDeltaTime = EngineHost.FrameTime, timeScale = 1f;
-		public static int frameCount;
 		internal static void Advance()
 		{
-			frameCount++;
-			unscaledDeltaTime = EngineHost.FrameTime;
-			realtimeSinceStartup += EngineHost.FrameTime;
 			deltaTime = EngineHost.FrameTime * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0f; timeScale = 1f; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = 0f; timeScale = 1f; }
 	}
 
 	public struct Touch
@@ -72,7 +67,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 	}
@@ -80,7 +74,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}
@@ -157,11 +150,9 @@ namespace UnityEngine
 	{
 		readonly Task<byte[]> task;
 		static readonly HttpClient client = new HttpClient();
-		public string url;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(url.Substring(7))) : client.GetByteArrayAsync(url);
 			try { task.Wait(TimeSpan.FromSeconds(30)); } catch (AggregateException) { }
 		}
@@ -170,7 +161,6 @@ namespace UnityEngine
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
 		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public AssetBundle assetBundle { get { return task.IsCompletedSuccessfully ? new AssetBundle(bytes) : null; } }
 	}
 
@@ -188,7 +178,6 @@ namespace UnityEngine
 	public class AssetBundleRequest : CustomYieldInstruction
 	{
 		public Object asset;
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
 	}
@@ -28,7 +27,6 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
 	}
 }
 
@@ -49,31 +47,19 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public Font font;
-		public int fontSize = 14;
 	}
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
-	public class RawImage : Graphic
-	{
-		public Texture texture;
-	}
-	public class Selectable : EventSystems.UIBehaviour
-	{
-		public bool interactable = true;
-	}
-	public class Button : Selectable
+	public class Button : EventSystems.UIBehaviour
 	{
 		[Serializable]
 		public class ButtonClickedEvent : Events.UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
-	public class Scrollbar : Selectable
+	public class Scrollbar : EventSystems.UIBehaviour
 	{
-		public float value, size = 0.2f;
-		public int numberOfSteps;
+		public float value;
 	}
 }

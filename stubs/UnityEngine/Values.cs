@@ -12,34 +12,13 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero => new Vector2(0f, 0f);
-		public static Vector2 one => new Vector2(1f, 1f);
-		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 down => new Vector2(0f, -1f);
-		public static Vector2 right => new Vector2(1f, 0f);
-		public static Vector2 left => new Vector2(-1f, 0f);
 
-		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
-		public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
-		public void Normalize()
-		{
-			float m = magnitude;
-			this = m > 1e-5f ? this / m : zero;
-		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-		public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-		public override int GetHashCode() => HashCode.Combine(x, y);
 		public override string ToString() => "(" + Vector3.F1(x) + ", " + Vector3.F1(y) + ")";
 	}
 
@@ -48,14 +27,11 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 down => new Vector3(0f, -1f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
 		public static Vector3 left => new Vector3(-1f, 0f, 0f);
 
@@ -70,7 +46,6 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) =>
 			new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -88,7 +63,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -159,7 +133,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
@@ -253,13 +226,6 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		// Same rotation within float noise; q and -q count as different, as in the engine.
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-		public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 	}
 
 	public static class Mathf
@@ -290,30 +256,10 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
-
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp(t, 0f, 1f);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
-
-		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
-		public static Color operator *(float f, Color c) => c * f;
-		public static bool operator ==(Color x, Color y)
-		{
-			float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-			return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-		}
-		public static bool operator !=(Color x, Color y) => !(x == y);
-
-		public override bool Equals(object o) => o is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 	}
 
 	public struct Color32
@@ -331,8 +277,6 @@ namespace UnityEngine
 		public static bool operator !=(Color32 x, Color32 y) => !(x == y);
 		public static bool operator ==(Color x, Color32 y) => (Color32)x == y;
 		public static bool operator !=(Color x, Color32 y) => !((Color32)x == y);
-		public static bool operator ==(Color32 x, Color y) => x == (Color32)y;
-		public static bool operator !=(Color32 x, Color y) => !(x == (Color32)y);
 
 		public override bool Equals(object o) => o is Color32 c && this == c;
 		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
@@ -340,22 +284,22 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x { get; set; }
-		public float y { get; set; }
-		public float width { get; set; }
-		public float height { get; set; }
+		public float x { get; }
+		public float y { get; }
+		public float width { get; }
+		public float height { get; }
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public struct Bounds
 	{
-		public Vector3 center { get; set; }
-		public Vector3 extents { get; set; }
+		public Vector3 center { get; }
+		public Vector3 extents { get; }
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
+		public Vector3 size => extents * 2f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 
@@ -370,20 +314,18 @@ namespace UnityEngine
 	{
 		int mask;
 
-		public int value { get => mask; set => mask = value; }
+		public int value => mask;
 
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 	}
 
-	// One shared generator. Unseeded by default; InitState (or setting seed) makes runs repeatable.
+	// One shared generator. Unseeded by default; InitState makes runs repeatable.
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		static int lastSeed;
 
-		public static void InitState(int seed) { lastSeed = seed; rng = new System.Random(seed); }
-		public static int seed { get => lastSeed; set => InitState(value); }
+		public static void InitState(int seed) { rng = new System.Random(seed); }
 
 		// Uniform in [0, 1], both ends included.
 		public static float value => rng.Next(0, 1 << 24) / (float)((1 << 24) - 1);
