@@ -309,18 +309,6 @@ public class TrainController : MonoBehaviour
 		}
 	}
 
-	public void swapDirection ()
-	{
-		direction = direction == Direction.forward ? Direction.backward : Direction.forward;
-
-		if (connected_items [1] != null) {
-			connected_items [1].GetComponent<CompartmentController> ().swapDirection ();
-		}
-
-		isTrackItemExists = false;
-		nextTrackItem = null;
-	}
-
 	void Awake ()
 	{
 		mysplinewalkerdistance = GetComponent<SplineWalkerDistance> ();

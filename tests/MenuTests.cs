@@ -34,18 +34,6 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void InstantModeGoesStraightToTheRun()
-	{
-		Do("click InstantMode");
-		Assert.Equal("TrackSet0", Application.loadedLevelName);
-		GameData d = Game.gameData;
-		Assert.NotEqual(d.starting_station, d.ending_station);
-		Assert.InRange(d.number_of_cars, 4, MenuITS.tierData.max_cars);
-		Assert.Equal(d.starting_station + 1, d.stations.First());
-		Assert.Equal(d.ending_station + 1, d.stations.Last());
-	}
-
-	[Fact]
 	public void OptionsAreSavedAndShownOnTheNextStart()
 	{
 		Do("click Options");

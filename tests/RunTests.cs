@@ -388,6 +388,11 @@ public class RunTests : HostTest
 	public void InstantModeReachesADrivableRun()
 	{
 		Do("click InstantMode");
+		Assert.Equal("TrackSet0", Application.loadedLevelName);
+		GameData d = Game.gameData;
+		Assert.NotEqual(d.starting_station, d.ending_station);
+		Assert.InRange(d.number_of_cars, 4, MenuITS.tierData.max_cars);
+		Assert.Equal((d.starting_station + 1, d.ending_station + 1), (d.stations.First(), d.stations.Last()));
 		Run(20, () => said.Any(m => m.EndsWith("YOU MAY PROCEED")) && Player.doorState == DoorState.close);
 		Assert.NotNull(Train.pathFinder.selected_path);
 		Lever(2000);

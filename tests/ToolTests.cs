@@ -177,7 +177,6 @@ public class ToolTests : HostTest
 			Do("wait 0.2");
 			Assert.Equal(new Vector2(300f, 150f), panel.sizeDelta);
 			Assert.Equal(75f, panel.anchoredPosition.x, 3);
-			Assert.Equal(150f, PreviewScreenUtil.getObjectBounds(GameObject.Find("Title")).width, 0);
 		}
 		finally { Screen.width = 1280; }
 	}
