@@ -3,7 +3,8 @@
  * art), and the trains the TrainManager template's TrainSpawner builds runs from.
  *
  * The track: six straight main tracks side by side, 3400 units long, distance 0 at x = 0 and
- * forward toward +x; stations 1 to 4 at 200, 1200, 2200 and 3200, one platform on each track.
+ * forward toward +x; stations 1 to 4 at 200, 1200, 2200 and 3200, one platform on each track
+ * (platform 4 of station 3 at 2270).
  * Platforms 1 to 4 (the up tracks) are for trains running forward, 5 and 6 (the down tracks) for
  * trains running backward; each terminus platform also has an item facing the way back. Game puts
  * a train at the first free platform in hierarchy order: a run starts on platform 2 (or 5), and AI
@@ -11,17 +12,18 @@
  * its route (a platform of the next station, the signals and crossovers on the way) as it goes;
  * the player reserves its first leg before they do.
  * Crossovers after each station: up, 2 to 3 (leaving at 150 past the platform, joining at 210)
- * and 3 to 4 (80 to 140; after station 2 it leaves 140 before station 3, joining 80 before it); down,
- * 5 to 6 (150 to 210). From platform 2 the player's first leg goes over to 3 where 2 at the next
- * station has an AI train. That AI train runs on 3 ahead of it to station 3, so every next leg of the
- * player's from platform 3 of station 2 (straight on, or over to 4 just before station 3) is held
- * until that train is clear of the crossover: with the saved defaults and seed 1 the waiting view
- * opens at station 2. Down, AI trains start only at station 4, which a run down never passes again.
+ * and 3 to 4 (80 to 140; after station 2 it leaves 70 before station 3, joining 80 before platform
+ * 4); down, 5 to 6 (150 to 210). From platform 2 the player's first leg goes over to 3 where 2 at
+ * the next station has an AI train. That AI train runs on 3 ahead of it to station 3, so every next
+ * leg of the player's from platform 3 of station 2 (straight on, or over to 4 just before station 3)
+ * is held, and its starter red, until that train is almost at a stand at station 3: with the saved
+ * defaults and seed 1 the waiting view opens at station 2, and the starter stays red some 12 s
+ * after boarding. Down, AI trains start only at station 4, which a run down never passes again.
  * A train turned round at a terminus goes back over a return crossover: from each up platform of
  * station 4 to a down track, from the down platforms of station 1 to the tracks of platforms 1 and 4.
- * On each track and leg: starter signal 40 past the platform, home signal 150 before the next;
+ * On each track and leg: starter signal 20 past the platform, home signal 150 before the next;
  * speed limits 30 km/h from the platform to 250 past it, 80 on the line, 40 from 250 before the
- * next platform; buffers 20 from each end. Every platform has 80 units clear behind it.
+ * next platform; buffers 20 from each end. No crossover joins a track within 80 units behind a platform.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -123,7 +125,7 @@ public static class RunScene
 
 		GameObject stations = Make("Stations", set);
 		for (int i = 0; i < stationAt.Length; i++)
-			foreach (Track t in tracks) Station(stations, t, i + 1, t.up, stationAt[i]);
+			foreach (Track t in tracks) Station(stations, t, i + 1, t.up, StationAt(t, i));
 		// Each terminus platform's item facing the way back, next to its item, with nothing between.
 		foreach (Track t in tracks)
 		{
@@ -139,9 +141,9 @@ public static class RunScene
 			for (int i = 0; i + 1 < stationAt.Length; i++)
 			{
 				// A leg from the station it leaves (from) to the one it comes to (to), in the track's running direction.
-				float s = t.up ? 1f : -1f, from = t.up ? stationAt[i] : stationAt[i + 1], to = t.up ? stationAt[i + 1] : stationAt[i];
+				float s = t.up ? 1f : -1f, from = StationAt(t, t.up ? i : i + 1), to = StationAt(t, t.up ? i + 1 : i);
 				int next = t.up ? i + 2 : i + 1;
-				Signal(signals, t, "Signal" + next + "_P" + t.platform + "_starter", from + 40f * s);
+				Signal(signals, t, "Signal" + next + "_P" + t.platform + "_starter", from + 20f * s);
 				Limit(limits, t, "SpeedLimit" + next, from + 250f * s, 30, 80);
 				Limit(limits, t, "SpeedLimit" + next, to - 250f * s, 80, 40);
 				Signal(signals, t, "Signal" + next + "_P" + t.platform + "_home", to - 150f * s);
@@ -152,7 +154,7 @@ public static class RunScene
 		GameObject connectors = Make("Connectors", set);
 		for (int i = 0; i + 1 < stationAt.Length; i++)
 		{
-			Crossover(connectors, "Crossover" + (i + 1) + "_P3_P4", up3, up4, i == 1 ? stationAt[i + 1] - 140f : stationAt[i] + 80f);
+			Crossover(connectors, "Crossover" + (i + 1) + "_P3_P4", up3, up4, i == 1 ? StationAt(up4, i + 1) - 140f : stationAt[i] + 80f);
 			Crossover(connectors, "Crossover" + (i + 1) + "_P2_P3", up2, up3, stationAt[i] + 150f);
 			// Running backward: from platform 5 at 150 past the station to platform 6 at 210.
 			Crossover(connectors, "Crossover" + (i + 2) + "_P5_P6", down6, down5, stationAt[i + 1] - 210f);
@@ -170,6 +172,9 @@ public static class RunScene
 		Crossover(connectors, "Return1_P5_P1", down5, up1, stationAt[0] + 180f);
 		Crossover(connectors, "Return1_P6_P4", down6, up4, stationAt[0] + 180f);
 	}
+
+	/// Where a track's platform of a station is: platform 4 of station 3 lies 70 further on than the others.
+	static float StationAt(Track t, int i) => stationAt[i] + (t.platform == 4 && i == 2 ? 70f : 0f);
 
 	/// An object placed on a track at a distance, as SplineAlign keeps it.
 	static GameObject OnTrack(string name, GameObject parent, Track t, float distance)

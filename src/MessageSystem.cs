@@ -147,7 +147,9 @@ public class MessageSystem : MonoBehaviour
 	public IEnumerator hudMessage(int a){
 		StartCoroutine(showMenu());
 		yield return new WaitForSeconds(kind[a].duration);
-		StartCoroutine(HideMenu());
+		// A message that has since taken the board keeps it until its own time is up.
+		if(messageText.text == kind[a].phrase)
+			StartCoroutine(HideMenu());
 		yield return null;
 	}
 

@@ -179,7 +179,7 @@ public class RunTests : HostTest
 		Run(20, () => !off());
 		Assert.True(Train.current_track == crossover.spline && crossover.switchTracks);
 		Assert.Contains("OVERSPEEDING", said);
-		Assert.Contains("GOOD GOING", said);
+		Assert.True(said.Contains("GOOD GOING"), string.Join(" | ", said) + " " + Train.current_position + " " + starter.track_position + " " + PlayerTrainManager.speed);
 		// The starter, once passed, is released and turns red behind the train.
 		Assert.Equal((0, SignalState.Red), (starter.getSubscribedNumber(), starter.GetComponent<SignalController>().state));
 		Assert.DoesNotContain(starter, Train.pathFinder.selected_path.path);
@@ -351,24 +351,37 @@ public class RunTests : HostTest
 		Assert.False(Game.RenderTrainCam.GetComponent<Camera>().enabled);
 		Do("click RenderCam");
 		Assert.True(Game.RenderTrainCam.GetComponent<Camera>().enabled);
+		// Boarded, the train nudged up toward the red starter and stopped: the board says to wait.
+		Run(10, () => Player.doorState == DoorState.close, 1f);
+		Do("press " + minimize, "release");
+		Lever(150);
+		Do("wait 3");
+		Lever(-2000);
+		Run(5, () => said.Contains("WAIT FOR GREEN LIGHT"), 1f);
+		Assert.Equal((0f, SignalState.Red), (PlayerTrainManager.speed, starter.GetComponent<SignalController>().state));
 		// That train goes on: the route is free, the starter green, the view closed and the route's panels back.
 		Run(20, () => !Game.RenderTrainCam.activeInHierarchy, 1f);
 		Assert.Equal((SignalState.Green, " "), (starter.GetComponent<SignalController>().state, TextOf("NoPathMessage")));
 		Assert.True(Game.messagingSystem.text_parent[(int)AlertType.next_station].activeInHierarchy);
+		Lever(2000);
+		Run(15, () => said.Contains("GOOD GOING") || said.Contains("BROKE SIGNAL"), 1f);
+		Assert.Equal("GOOD GOING", said.Last());
 	}
 
 	[Fact]
 	public void RunningARedSignalEndsTheRunAtTheNextTrackChanger()
 	{
-		Begin();
-		TrackItem starter = Train.pathFinder.selected_path.path.First(i => i.trackItemType == TrackItemType.Signal);
+		// Full throttle from STATION 2 as soon as the passengers have boarded, while the AI train ahead holds the route.
+		ArriveAtStation2WhileAnAITrainHoldsTheRoute();
+		Do("wait 6", "press " + Point("minimize"), "release");
 		Lever(2000);
-		Run(10, () => Train.current_position > starter.track_position - 20f);
-		starter.GetComponent<SignalController>().changeSignalState(SignalState.Red);
-		Run(60, () => Player.gameState != GameState.playing);
-		Run(4);
-		Assert.True(said.Contains("BROKE SIGNAL"), string.Join(" | ", said) + " " + Train.current_position);
-		Assert.Equal("YOU HAVE WANDERED OFF YOUR ROUTE; END OF SIMULATION.", said.Last());
+		Do("wait 8");
+		Assert.Equal("BROKE SIGNAL", TextOf("message_Text"));
+		// The end of the run's message keeps the board for its own time, then the debriefing.
+		Do("wait 22");
+		Assert.Equal("YOU HAVE WANDERED OFF YOUR ROUTE; END OF SIMULATION.", TextOf("message_Text"));
+		Do("wait 5");
+		Assert.Contains("DebriefingMenu/OK", Do("show"));
 	}
 
 	[Fact]

@@ -221,7 +221,7 @@ public class SurroundingsTests : HostTest
 		Run(3.3f, null, 4f);
 		Do("key Escape");
 		GameObject.Find("Signal2_P6_home").GetComponent<SignalController>().state = SignalState.Green;
-		Run(3.3f, null, 4f);
+		Run(6f, null, 4f);
 		Shown();
 	}
 
