@@ -179,7 +179,7 @@ public class RunTests : HostTest
 		Run(20, () => !off());
 		Assert.True(Train.current_track == crossover.spline && crossover.switchTracks);
 		Assert.Contains("OVERSPEEDING", said);
-		Assert.True(said.Contains("GOOD GOING"), string.Join(" | ", said) + " " + Train.current_position + " " + starter.track_position + " " + PlayerTrainManager.speed);
+		Assert.Contains("GOOD GOING", said);
 		// The starter, once passed, is released and turns red behind the train.
 		Assert.Equal((0, SignalState.Red), (starter.getSubscribedNumber(), starter.GetComponent<SignalController>().state));
 		Assert.DoesNotContain(starter, Train.pathFinder.selected_path.path);

@@ -91,9 +91,9 @@ public class SurroundingsTests : HostTest
 		}
 	}
 
-	/// The figures at the station's idle or sitting places (a walker near one), the master, the flag.
 	static IEnumerable<Transform> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild);
 
+	/// The figures at the station's idle or sitting places (a walker near one), the master, the flag.
 	static GameObject[] Placed(TrackItem station)
 	{
 		Transform people = station.transform.Find("people");
