@@ -320,13 +320,15 @@ public class CameraControls : MonoBehaviour
 	/// <summary>
 	/// Walks forward from CamCount and wraps to 0 once the index reaches 8, so only views 0 to 7
 	/// can be reached. It stops at the first enabled index that differs from the one it started on.
-	/// For example, starting at 6 with only 0 and 6 enabled, it checks 7, wraps and picks 0.
+	/// For example, starting at 6 with only 0 and 6 enabled, it checks 7, wraps and picks 0. After
+	/// one lap with no other enabled index it stays on the view it started on.
 	/// </summary>
 	public void NextCamera ()
 	{
 		int index = CamCount;
 		int new_camera_index = CamCount;
-		while (new_camera_index == CamCount) {
+		int steps = 0;
+		while (new_camera_index == CamCount && steps++ < totalCams-2) {
 			index++;
 			if (index >= totalCams-2) {
 				index = 0;

@@ -284,6 +284,16 @@ public class RunTests : HostTest
 		Assert.True(Find<MainMenu>() != null);
 	}
 
+	/// With views 1 to 7 turned off in the options, the camera button stays on view 0 (it had looked for another for ever).
+	[Fact]
+	public void CameraButtonStaysOnTheOnlyEnabledView()
+	{
+		Do("click Options", "click camera1", "click camera2", "click camera3", "click camera4", "click camera5", "click camera6", "click camera7", "click Back");
+		Begin();
+		Assert.True(System.Threading.Tasks.Task.Run(() => Do("click Camera")).Wait(20000));
+		Assert.Equal(0, Game.inputController.cameracontrols.CamCount);
+	}
+
 	[Fact]
 	public void HudButtonsWork()
 	{
