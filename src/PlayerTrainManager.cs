@@ -140,10 +140,13 @@ public class PlayerTrainManager : MonoBehaviour
 
 	public void CheckForStation ()
 	{
-		if (trainController.isReverse) {
+		// The limits stand swapped while the train runs in reverse.
+		if (trainController.isReverse != min_value > max_value) {
 			temp_station = min_value;
 			min_value = max_value;
 			max_value = temp_station;
+		}
+		if (trainController.isReverse) {
 			if (trainController.direction == Direction.forward) {
 				actualTrainDirection = Direction.backward;
 			} else {

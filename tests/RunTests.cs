@@ -266,8 +266,10 @@ public class RunTests : HostTest
 		Assert.InRange(ToStation, 31f, 90f);
 		Assert.Equal(DoorState.close, Player.doorState);
 		Assert.DoesNotContain(said, m => m.StartsWith("REACHED"));
-		DriveAndStop();
-		Assert.InRange(ToStation, 0f, 30f);
+		// A frame in reverse gear and back leaves the window as it was: 20 short is within it.
+		Do("click Reverse", "click Forward");
+		DriveAndStop(20f);
+		Assert.InRange(ToStation, 15f, 30f);
 		Run(10, () => said.Any(m => m.StartsWith("REACHED")));
 		Assert.Equal(DoorState.open, Player.doorState);
 		Assert.Contains("REACHED:\t" + Game.tierData.cities[0][2], said);
