@@ -195,7 +195,7 @@ public class TrainManager : MonoBehaviour
     {
         GameObject[] temp_indian_compartment = new GameObject[2];
         GameObject[] compartments = new GameObject[no_of_compartments];
-        float tempposition = 0;
+        float tempposition = tempstation.GetComponent<SplineAlign>().Distance;
         float tempdirectionvalue = 0;
 
         CurvySpline tempspline = (CurvySpline)tempstation.GetComponent<SplineAlign>().Spline;
