@@ -58,6 +58,11 @@ public class TrainPathFinder : MonoBehaviour
 
 	private Coroutine pathFinderCoroutine;
 
+	/// <summary>
+	/// Counts the searches; track_item_crossed moves it on, which stops the search in progress.
+	/// </summary>
+	private int search;
+
 	public TrainController dependantTrain;
 
 	public string reason = string.Empty;
@@ -112,7 +117,12 @@ public class TrainPathFinder : MonoBehaviour
 			yield break;
 		}
 		isFindingPath = true;
+		int this_search = ++search;
 		yield return null;
+		if (this_search != search)
+		{
+			yield break;
+		}
 		if (selected_path != null)
 		{
 			GameController.trackManager.unsubscribeAll(trainController);
@@ -126,9 +136,13 @@ public class TrainPathFinder : MonoBehaviour
 			isFindingPath = true;
 			pathFinder_threads = 1;
 			StartCoroutine(FindPath(destination_id, new PathType(), _Train, _Train.GetComponent<TrainController>().direction));
-			while (pathFinder_threads > 0)
+			while (pathFinder_threads > 0 && this_search == search)
 			{
 				yield return null;
+			}
+			if (this_search != search)
+			{
+				yield break;
 			}
 			StopCoroutine(pathFinderCoroutine);
 			isFindingPath = false;
@@ -986,7 +1000,7 @@ public class TrainPathFinder : MonoBehaviour
 	public void track_item_crossed(TrackItem item, TrackItem _train)
 	{
 		isPossibilitiesFound = false;
-		StopCoroutine(findAllPaths());
+		search++;
 		if (isFindingPath)
 		{
 			if (pathFinderCoroutine != null)
