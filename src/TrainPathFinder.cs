@@ -917,10 +917,10 @@ public class TrainPathFinder : MonoBehaviour
 				return paths[m];
 			}
 		}
+		int num = -1;
+		int num2 = 100;
 		for (int n = 0; n < paths.Count; n++)
 		{
-			int num = -1;
-			int num2 = 100;
 			if (path_info[n].path_state == PathSelectState.subscription)
 			{
 				path_info[n].makeDisticnt();
@@ -930,18 +930,18 @@ public class TrainPathFinder : MonoBehaviour
 					num = n;
 				}
 			}
-			if (!trainController.isPlayer && num2 > 2)
+		}
+		if (!trainController.isPlayer && num2 > 2)
+		{
+			return null;
+		}
+		if (num != -1)
+		{
+			if (trainController.isPlayer)
 			{
-				return null;
+				Debug.Log("seelcted path: " + num + "subscription");
 			}
-			if (num != -1)
-			{
-				if (trainController.isPlayer)
-				{
-					Debug.Log("seelcted path: " + n + "subscription");
-				}
-				return paths[num];
-			}
+			return paths[num];
 		}
 		for (int num3 = 0; num3 < paths.Count; num3++)
 		{
