@@ -994,7 +994,7 @@ public class PlayerTrainManager : MonoBehaviour
 		try {
 			if (Game.RenderTrainCam != null) {
 				if (Game.RenderTrainCam.activeInHierarchy) {
-					if (currentTarget != gameObject)
+					if (currentTarget != gameObject && currentTarget != null && currentTarget.GetComponent<AITrainManager> () != null)
 						currentTarget.GetComponent<AITrainManager> ().soundActive = true;
 					if (Input.GetMouseButtonDown (0)) {
 						r = Game.RenderTrainCam.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
