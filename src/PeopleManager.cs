@@ -264,8 +264,10 @@ public class PeopleManager : MonoBehaviour {
 			}
 			
 			int count = 0;
+			int abortloopcount = 0;
 			if(!isWalkingPosEmpty){
-				while(count < peopleWalking){
+				// gives up after 500 draws when too few people may walk
+				while(count < peopleWalking && abortloopcount++ < 500){
 					int ran = UnityEngine.Random.Range(0, totalPeople);
 					
 					if(!(selectedPPL[ran].name.Contains("no_walk")) && type[ran] == 3){
@@ -278,13 +280,15 @@ public class PeopleManager : MonoBehaviour {
 			}
 			
 			count = 0;
+			abortloopcount = 0;
 			if(!isSittingPosEmpty){
 				if(peopleSitting > sittingPos.Length){
 					peopleSitting = sittingPos.Length;
 				}
 				assignedpeople = assignRandomPos(peopleSitting, sittingPos.Length);
 				
-				while(count < peopleSitting){
+				// gives up after 500 draws when too few people may sit
+				while(count < peopleSitting && abortloopcount++ < 500){
 					int ran = UnityEngine.Random.Range(0, totalPeople);
 					if(!(selectedPPL[ran].name.Contains("no_sit")) && type[ran] == 3){
 						selectedPPL[ran].GetComponent<HumanMovement>().type = 2;
