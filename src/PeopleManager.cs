@@ -257,7 +257,7 @@ public class PeopleManager : MonoBehaviour {
 					if(!isWalkingPosEmpty){
 						selectedPPL[i].AddComponent<HumanMovement>();
 						selectedPPL[i].GetComponent<HumanMovement>().type = 1;
-						selectedPPL[i].GetComponent<HumanMovement>().path = walkingPaths[UnityEngine.Random.Range(0, 4)];
+						selectedPPL[i].GetComponent<HumanMovement>().path = walkingPaths[UnityEngine.Random.Range(0, walkingPaths.Length)];
 						type[i] = 1;
 					}
 				}
@@ -266,15 +266,18 @@ public class PeopleManager : MonoBehaviour {
 			int count = 0;
 			int abortloopcount = 0;
 			if(!isWalkingPosEmpty){
+				if(peopleWalking > walkingPaths.Length){
+					peopleWalking = walkingPaths.Length;
+				}
 				// gives up after 500 draws when too few people may walk
 				while(count < peopleWalking && abortloopcount++ < 500){
 					int ran = UnityEngine.Random.Range(0, totalPeople);
 					
 					if(!(selectedPPL[ran].name.Contains("no_walk")) && type[ran] == 3){
-						count++;
 						selectedPPL[ran].GetComponent<HumanMovement>().type = 1;
 						selectedPPL[ran].GetComponent<HumanMovement>().path = walkingPaths[count];
 						type[ran] = 1;
+						count++;
 					}
 				}
 			}
