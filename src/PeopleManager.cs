@@ -86,7 +86,7 @@ public class PeopleManager : MonoBehaviour {
 		stationMasterAnimator.SetInteger("animint", 0);
 		
 		for (int i = 0; i < totalPeople; i++){
-			if ( type[i] != 4 && HumanMovement.possibleTargets.Count > 0) {
+			if ( type[i] != 4 && HumanMovement.possibleTargets.Count > 0 && selectedPPL[i].GetComponent<HumanMovement>() != null) {
 				selectedPPL[i].GetComponent<HumanMovement>().isloaded = true;
 			}
 		}

@@ -141,6 +141,29 @@ public class SurroundingsTests : HostTest
 	}
 
 	[Fact]
+	public void FiguresThatMayNotBoardOrSitAreSetAtStationsWithFewWalkingPathsAndTheRestBoard()
+	{
+		// Half the figures may not board, half may not sit; the first station has no walking paths.
+		Begin(false);
+		Transform[] figures = Children(GameObject.Find("PeopleSample").transform).ToArray();
+		for (int i = 0; i < figures.Length; i++) figures[i].name += i % 2 == 0 ? "_no_enter" : "_no_sit";
+		Transform paths = Game.currentStation.transform.Find("people/Walking Paths");
+		foreach (Transform p in Children(paths).ToArray()) UnityEngine.Object.DestroyImmediate(p.gameObject);
+		Run(4f, () => MasterX > -900f, 2f);
+		Placed(Game.currentStation);
+		Run(16f, () => Master.Item1.Equals(Color.green), 2f);
+		Assert.Equal((Color.green, 1), Master);
+		// The next station keeps one walking path: the walkers take it.
+		paths = Game.target_station.transform.Find("people/Walking Paths");
+		foreach (Transform p in Children(paths).Skip(1).ToArray()) UnityEngine.Object.DestroyImmediate(p.gameObject);
+		PlayerTrainManager.speed = 400f;
+		Run(8f, () => MasterX < -900f, 2f);
+		Run(2.1f);
+		GameObject[] placed = Placed(Game.target_station);
+		Assert.Contains(placed, g => g.GetComponent<HumanMovement>()?.path == paths.GetChild(0).gameObject);
+	}
+
+	[Fact]
 	public void SoundsFollowTheMenuTheDriveTheHornTheMessagesAndThePause()
 	{
 		AudioSource click = Find<MenuSndController>().clickSource;
