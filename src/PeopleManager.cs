@@ -211,6 +211,7 @@ public class PeopleManager : MonoBehaviour {
 			for (int i = 0; i< totalPeople ; i++){
 				selectedPPL[i].SetActive(true);
 				selectedPPL[i].transform.position = new Vector3(-1000,-1000,-1000);
+				Destroy(selectedPPL[i].GetComponent<HumanMovement>());
 			}
 			stationMasterAnimator.SetInteger("animint", 0);
 			stationMaster.transform.position = new Vector3(-1000,-1000,-1010);
