@@ -9,10 +9,11 @@ public class WrapperClass : MonoBehaviour {
 	private float bwidth;
 	private float offset;
 	private bool run = false;
+	private int pending_downloads = 0;
 
 	public void onDownloaded(DownloadResultData result)
 	{
-		assMan.downloadResultEvent -= this.onDownloaded;
+		if(--pending_downloads == 0) assMan.downloadResultEvent -= this.onDownloaded;
 
 		if(result.success)
 		{
@@ -33,7 +34,7 @@ public class WrapperClass : MonoBehaviour {
 		for(int i =0; i<total_packages;i++){
 			if(GUI.Button(new Rect(offset*(i+1) + bwidth*i,Screen.height/5,bwidth,Screen.height/5),"Asset "+i+"from web"))
 			{
-				assMan.downloadResultEvent += this.onDownloaded;
+				if(pending_downloads++ == 0) assMan.downloadResultEvent += this.onDownloaded;
 				StartCoroutine(assMan.LoadAsset(i));
 			}
 		}
@@ -42,7 +43,7 @@ public class WrapperClass : MonoBehaviour {
 			if(GUI.Button(new Rect(offset*(i+1) + bwidth*i,Screen.height/2,bwidth,Screen.height/5),"Asset "+i+"from local"))
 			{
 				if(assMan.checkIfExists(i)!=CheckResult.not_downloaded){
-					assMan.downloadResultEvent += this.onDownloaded;
+					if(pending_downloads++ == 0) assMan.downloadResultEvent += this.onDownloaded;
 					StartCoroutine(assMan.LoadAssetFromLocal(i));
 				}else{
 					Debug.Log("Does not exist");

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -14,7 +15,8 @@ public class ToolTests : HostTest
 	// Statics a fresh start of the program would have.
 	public ToolTests() { selecting_train.clicking_count = 0; SA_BackButton.firstLevel = string.Empty; }
 
-	/// Serves body at /bundle on a free port of 127.0.0.1 (anything else: 404) while run runs.
+	/// Serves body at /bundle on a free port of 127.0.0.1 (anything else: 404) while run runs; with
+	/// ?slow, after 30.5 s, longer than a WWW waits.
 	static void Serve(string body, Action<string> run)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -30,6 +32,7 @@ public class ToolTests : HostTest
 			{
 				HttpListenerContext c;
 				try { c = server.GetContext(); } catch (Exception) { return; }
+				if (c.Request.Url.Query == "?slow") Thread.Sleep(30500);
 				if (c.Request.Url.AbsolutePath == "/bundle") c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
 				else c.Response.StatusCode = 404;
 				c.Response.Close();
@@ -76,6 +79,17 @@ public class ToolTests : HostTest
 		Assert.Equal(2, Count("Engine4(Clone)"));
 		Do("gui Delete Asset 0");
 		Assert.False(File.Exists(Saved("Engine4")));
+	}
+
+	[Fact]
+	public void ASecondDownloadStartedBeforeTheFirstEndsGivesEachItsAsset()
+	{
+		Serve("Engine4\nWagon", root =>
+		{
+			LoadAssets(root + "bundle?slow", root + "missing", root + "bundle");
+			Do("gui Asset 0from web", "gui Asset 2from web", "wait 0.1");
+		});
+		Assert.Equal((1, 1), (Count("Engine4(Clone)"), Count("Wagon(Clone)")));
 	}
 
 	[Fact]
