@@ -63,8 +63,8 @@ public class SA_UIWidthDependence : MonoBehaviour {
 		}
 	}
 
-	void OnDetroy() {
-		rect.hideFlags = HideFlags.None;
+	void OnDestroy() {
+		if(_rect != null) _rect.hideFlags = HideFlags.None;
 	}
 	
 	void Update () {
