@@ -125,6 +125,8 @@ public class AssetsManager : MonoBehaviour
             {
                 downloadResultEvent.Invoke(result);
             }
+            bundle.Unload(false);
+            yield break;
         }
 
         status += "\nAsset loaded" + asset_bundles_temp[i].label;
