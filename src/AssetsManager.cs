@@ -108,7 +108,9 @@ public class AssetsManager : MonoBehaviour
             {
                 downloadResultEvent.Invoke(result);
             }
-            throw new Exception("WWW download had an error:" + req.error);
+            string error = req.error;
+            req.Dispose();
+            throw new Exception("WWW download had an error:" + error);
         }
         
         status += "\ndownload complete" + req.isDone;
@@ -126,6 +128,7 @@ public class AssetsManager : MonoBehaviour
                 downloadResultEvent.Invoke(result);
             }
             bundle.Unload(false);
+            req.Dispose();
             yield break;
         }
 
@@ -138,6 +141,7 @@ public class AssetsManager : MonoBehaviour
             downloadResultEvent.Invoke(result);
         }
         bundle.Unload(false);
+        req.Dispose();
     }
 
     public IEnumerator LoadAssetFromLocal(int index)
@@ -154,7 +158,9 @@ public class AssetsManager : MonoBehaviour
             {
                 downloadResultEvent.Invoke(result);
             }
-            throw new Exception("WWW download had an error:" + req.error);
+            string error = req.error;
+            req.Dispose();
+            throw new Exception("WWW download had an error:" + error);
         }
 
         AssetBundle bundle = req.assetBundle;
@@ -170,6 +176,7 @@ public class AssetsManager : MonoBehaviour
         }
 
         bundle.Unload(false);
+        req.Dispose();
     }
 
     public bool SaveDownloadedAsset(WWW obj, string asset_name)

@@ -162,6 +162,7 @@ namespace UnityEngine
 		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
 		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
 		public AssetBundle assetBundle { get { return task.IsCompletedSuccessfully ? new AssetBundle(bytes) : null; } }
+		public void Dispose() { }
 	}
 
 	/// A bundle's bytes are a UTF-8 list of the names of the assets it holds, one a line.
