@@ -4,8 +4,8 @@
  * onto other layers. Awake builds everything once through InitShadow and publishes the component
  * as the static Instance, which other scripts use to register renderers. RegisterShadow switches
  * camera and projector on, and each LateUpdate refits both to the combined bounds of the
- * registered renderers. DestroyShadow, also run on disable, tears down the hidden object and
- * texture and marks the shadow inactive.
+ * registered renderers. DestroyShadow, also run on disable, tears down the hidden object,
+ * texture and materials and marks the shadow inactive.
  */
 using System;
 using System.Collections.Generic;
@@ -100,8 +100,8 @@ public class CreateShadow : MonoBehaviour
         }
     }
     /// <summary>
-    /// Destroys only the hidden object with its camera and projector, and the render texture; the
-    /// cached materials are kept.
+    /// Destroys the hidden object with its camera and projector, the render texture, and the
+    /// cached materials with their shaders (built again on next use).
     /// </summary>
     public void DestroyShadow()
     {
@@ -122,6 +122,14 @@ public class CreateShadow : MonoBehaviour
             UnityEngine.Object.DestroyImmediate(this.shadowMap);
         }
         this.shadowMap = null;
+        foreach (Material material in new Material[] { this.shadowMaterial, this.falloffProjectorMaterial, this.projectorMaterial })
+        {
+            if (material != null)
+            {
+                UnityEngine.Object.DestroyImmediate(material.shader);
+                UnityEngine.Object.DestroyImmediate(material);
+            }
+        }
         // With shadowActive false, LateUpdate, both RegisterShadow overloads and the parameterless
         // RemoveShadow skip all work on the destroyed objects.
         this.shadowActive = false;
