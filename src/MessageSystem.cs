@@ -393,12 +393,18 @@ public class MessageSystem : MonoBehaviour
                         skipHelp.SetActive(true);
 				StartCoroutine(helpArrowMove((int)kind[index].direction));
 				}
+				else{
+					StartCoroutine(HideMenu());
+				}
 			}
 
 			else{
 				if(hints == 0){
 					if(index == 5 || index == 11 || index == 13 || index == 22 || index == 31){
 						StartCoroutine(hudMessage(index));
+					}
+					else{
+						StartCoroutine(HideMenu());
 					}
 				}
 				else{

@@ -333,6 +333,19 @@ public class RunTests : HostTest
 	}
 
 	[Fact]
+	public void WithHintsOffASkippedMessageDoesNotHoldTheBoard()
+	{
+		Do("click Options", "click advanced2", "click Back", "click QuickMode", "click Select", "click Select", "click Select");
+		Run(20);
+		Lever(2000);
+		Run(3, () => PlayerTrainManager.speed > 12f);
+		// The boarding messages were skipped; the brake's is too, but it is dequeued and sounds.
+		Do("click EmergencyBrake");
+		Assert.True(UISoundManager.AS[1].isPlaying);
+		Assert.Empty(said);
+	}
+
+	[Fact]
 	public void PassingTheTargetStationEndsTheRunAtTheNextTrackChanger()
 	{
 		Begin();
