@@ -124,7 +124,7 @@ public class CompartmentSelectionMenu : MonoBehaviour
 						btns [j].gameObject.SetActive (false);
 				}
 				compartments = tempList;
-				currentBtn = PlayerPrefs.GetInt ("gamedata_coach");
+				currentBtn = Mathf.Clamp (PlayerPrefs.GetInt ("gamedata_coach"), 0, compartments.Count - 1);
 				totalBtns = compartments.Count - 1;
 				ButtonClicked (currentBtn);
 				ButtonManagement ();
