@@ -90,7 +90,7 @@ public class MessageSystem : MonoBehaviour
 	public Sprite[] categorySymbols;
 
 	IEnumerator helpArrowMove(int dir){
-		
+		counter = 0;
 		while(counter<15){
 			if(dir == 1){
 				if(!arrowFlag){
