@@ -36,12 +36,14 @@ public class MainMenu : MonoBehaviour
 		}
 
 		// exit menu
+		exit_yes.onClick.RemoveAllListeners ();
 		exit_yes.onClick.AddListener(
 			delegate{
 				ExitYes();
 			}
 		);
 
+		exit_no.onClick.RemoveAllListeners ();
 		exit_no.onClick.AddListener (
 			delegate{
 				ExitNo();
