@@ -37,6 +37,7 @@ public class CompartmentSelectionMenu : MonoBehaviour
 				BottomBarItems ();
 				for (int i = 0; i<5; i++) {
 						int j = i;
+						btns [i].onClick.RemoveAllListeners ();
 						btns [i].onClick.AddListener (delegate {
 								ButtonClicked (j);
 						});
