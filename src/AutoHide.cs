@@ -17,7 +17,10 @@ public class AutoHide : MonoBehaviour
             sidebar.transform.localPosition = new Vector3(sidebar.transform.localPosition.x - 700f * Time.fixedDeltaTime, sidebar.transform.localPosition.y, sidebar.transform.localPosition.z);
             yield return null;
         }
-        sidebar.transform.localPosition = new Vector3(-180, 0, 0);
+        if (isSidebarHiding)
+        {
+            sidebar.transform.localPosition = new Vector3(-180, 0, 0);
+        }
     }
 
     IEnumerator ShowSideBar()
@@ -28,7 +31,10 @@ public class AutoHide : MonoBehaviour
             sidebar.transform.localPosition = new Vector3(sidebar.transform.localPosition.x + 1200f * Time.fixedDeltaTime, sidebar.transform.localPosition.y, sidebar.transform.localPosition.z);
             yield return null;
         }
-        sidebar.transform.localPosition = Vector3.zero;
+        if (!isSidebarHiding)
+        {
+            sidebar.transform.localPosition = Vector3.zero;
+        }
     }
 
     // Use this for initialization
