@@ -87,7 +87,9 @@ public class ToolTests : HostTest
 		Serve("Engine4\nWagon", root =>
 		{
 			LoadAssets(root + "bundle?slow", root + "missing", root + "bundle");
-			Do("gui Asset 0from web", "gui Asset 2from web", "wait 0.1");
+			Do("gui Asset 0from web", "gui Asset 2from web");
+			// The first download ends on the server's clock, not the game's.
+			for (DateTime end = DateTime.Now.AddSeconds(10); Count("Engine4(Clone)") + Count("Wagon(Clone)") < 2 && DateTime.Now < end;) Do("wait 0.1");
 		});
 		Assert.Equal((1, 1), (Count("Engine4(Clone)"), Count("Wagon(Clone)")));
 	}
