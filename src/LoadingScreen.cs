@@ -49,7 +49,7 @@ public class LoadingScreen : MonoBehaviour {
 		toStation.text = ""+MenuITS.tierData.cities[0][Game.gameData.ending_station];
 		TrainImage.sprite = MenuITS.trainmanagerTemp.EngineList [Game.gameData.engine_id].GetComponent<TrainData> ().TrainImage;
 		numberofStops.text = ""+Game.gameData.number_of_stations;
-		weatherImage.sprite = MenuITS.uiManager.MenuList [3].GetComponent<QuickModeMenu> ().weather_btns [Game.gameData.weather].GetComponent<Image> ().sprite;
+		weatherImage.sprite = MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().weather_btns [Game.gameData.weather].GetComponent<Image> ().sprite;
 		// Maps time codes 0 to 4 to clock text; any other value leaves the text unchanged.
 		switch (Game.gameData.time) {
 		case 0:

@@ -117,13 +117,13 @@ public class MainMenu : MonoBehaviour
 		Game.gameData.engine_id = UnityEngine.Random.Range (0,3);
 		Game.gameData.compartment_id = UnityEngine.Random.Range (0,5);
 		Game.gameData.number_of_cars = UnityEngine.Random.Range (4, MenuITS.tierData.max_cars + 1);
-		Game.gameData.time = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [3].GetComponent<QuickModeMenu> ().time_btns.Length);
+		Game.gameData.time = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().time_btns.Length);
 		while (Game.gameData.time == 4) {
-			Game.gameData.time = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [3].GetComponent<QuickModeMenu> ().time_btns.Length);
+			Game.gameData.time = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().time_btns.Length);
 		}
-		Game.gameData.weather = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [3].GetComponent<QuickModeMenu> ().weather_btns.Length);
+		Game.gameData.weather = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().weather_btns.Length);
 		while (Game.gameData.weather == 3 || Game.gameData.weather == 4) {
-			Game.gameData.weather = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [3].GetComponent<QuickModeMenu> ().weather_btns.Length);
+			Game.gameData.weather = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().weather_btns.Length);
 		}
 
 		int no_of_stations = Mathf.Abs (rand - rand2);
