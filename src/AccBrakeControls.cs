@@ -43,9 +43,9 @@ public class AccBrakeControls : MonoBehaviour
             if (accCounter <= 100 || accCounter >= 0)
             {
                 accelerator.transform.localEulerAngles = new Vector3(Remap(accCounterTranslation, 0, 1, 90, 0), 0, 0);
-                if (Game.messagingSystem.alertText[6] != null)
+                if (Game.messagingSystem.alertText[(int)AlertType.acceleration] != null)
                 {
-                    Game.messagingSystem.alertText[6].text = "" + (int)Remap(accCounterTranslation, 0, 1, 0, 100) + "%";
+                    Game.messagingSystem.alertText[(int)AlertType.acceleration].text = "" + (int)Remap(accCounterTranslation, 0, 1, 0, 100) + "%";
                 }
             }
 
@@ -70,7 +70,7 @@ public class AccBrakeControls : MonoBehaviour
             brake.SetActive(check);
             accelerationHandle.SetActive(check);
             brakeHandle.SetActive(check);
-            Game.messagingSystem.alertText[6].gameObject.SetActive(check);
+            Game.messagingSystem.alertText[(int)AlertType.acceleration].gameObject.SetActive(check);
             Game.inputController.SideButtonParent.SetActive(check);
             Game.inputController.fwd_rev_parent.SetActive(check);
         }
@@ -181,9 +181,9 @@ public class AccBrakeControls : MonoBehaviour
             if (inputFlag)
             {
                 accelerator.transform.localEulerAngles = new Vector3(Remap(accCounterTranslation, 0, 1, 90, 0), 0, 0);
-                if (Game.messagingSystem.alertText[6] != null)
+                if (Game.messagingSystem.alertText[(int)AlertType.acceleration] != null)
                 {
-                    Game.messagingSystem.alertText[6].text = "" + (int)Remap(accCounterTranslation, 0, 1, 0, 100) + "%";
+                    Game.messagingSystem.alertText[(int)AlertType.acceleration].text = "" + (int)Remap(accCounterTranslation, 0, 1, 0, 100) + "%";
                 }
             }
         }

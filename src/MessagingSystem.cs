@@ -36,7 +36,7 @@ public class MessagingSystem : MonoBehaviour
 	/// </summary>
 	public void init()
 	{
-		text_parent[0].SetActive(false);
+		text_parent[(int)AlertType.upcoming_signal].SetActive(false);
 		SignalDisplay.SetActive(false);
 		SignalLight.SetActive(false);
 		PathFound(false);
@@ -47,21 +47,21 @@ public class MessagingSystem : MonoBehaviour
 		// The track-change readout keeps its own state inside panel 1, so the panel can be toggled
 		// here. The signal panel is left alone: PlayerTrainManager keeps it by range, with or
 		// without a route.
-		text_parent[1].SetActive(ss);
-		text_parent[2].SetActive(ss);
-		text_parent[4].SetActive(ss);
-		text_parent[7].SetActive(ss);
+		text_parent[(int)AlertType.upcoming_trackchange].SetActive(ss);
+		text_parent[(int)AlertType.speedlimit].SetActive(ss);
+		text_parent[(int)AlertType.next_station].SetActive(ss);
+		text_parent[(int)AlertType.upcoming_speedlimit_number].SetActive(ss);
 		if (ss)
 		{
 			// SpeedLimitLabelFlash hides the label, instead of flashing it, while the waiting view
 			// is open.
-			alertLabel[2].gameObject.SetActive(true);
+			alertLabel[(int)AlertType.speedlimit].gameObject.SetActive(true);
 		}
 		else
 		{
 			// PlayerTrainManager shows panel 5 again when an item is in range, and keeps it hidden
 			// while the waiting view is open.
-			text_parent[5].SetActive(false);
+			text_parent[(int)AlertType.upcoming_speedlimit_dist].SetActive(false);
 		}
 	}
 }

@@ -129,7 +129,7 @@ public class PlayerTrainManager : MonoBehaviour
 				refreshSignalLights ();
 				setSignalActive (true);
 			}
-			Game.messagingSystem.alertText [0].text = (int)dist_to_trackitem [3] - 3 + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_signal].text = (int)dist_to_trackitem [3] - 3 + (string.Empty);
 		} else {
 			if (withinSignalRange) {
 				withinSignalRange = false;
@@ -209,7 +209,7 @@ public class PlayerTrainManager : MonoBehaviour
 			}
 		}
 		if (StationChangeActivitiesCheck) {
-			Game.messagingSystem.alertText [4].text = Mathf.RoundToInt (Mathf.Abs (dist_to_trackitem [2])) + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.next_station].text = Mathf.RoundToInt (Mathf.Abs (dist_to_trackitem [2])) + (string.Empty);
 		}
 	}
 
@@ -228,17 +228,17 @@ public class PlayerTrainManager : MonoBehaviour
 				} else {
 					this.messageSystem.messageQueue (29);
 				}
-				Game.messagingSystem.alertText [1].gameObject.SetActive (true);
-				Game.messagingSystem.alertLabel [1].gameObject.SetActive (true);
-				Game.messagingSystem.alertUnit [1].gameObject.SetActive (true);
+				Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].gameObject.SetActive (true);
+				Game.messagingSystem.alertLabel [(int)AlertType.upcoming_trackchange].gameObject.SetActive (true);
+				Game.messagingSystem.alertUnit [(int)AlertType.upcoming_trackchange].gameObject.SetActive (true);
 			}
-			Game.messagingSystem.alertText [1].text = (int)dist_to_trackitem [0] + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].text = (int)dist_to_trackitem [0] + (string.Empty);
 		} else {
 			if (condition != isShowing [0]) {
 				isShowing [0] = condition;
-				Game.messagingSystem.alertText [1].gameObject.SetActive (false);
-				Game.messagingSystem.alertLabel [1].gameObject.SetActive (false);
-				Game.messagingSystem.alertUnit [1].gameObject.SetActive (false);
+				Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
+				Game.messagingSystem.alertLabel [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
+				Game.messagingSystem.alertUnit [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
 				isSameTrack [0] = false;
 			}
 		}
@@ -349,12 +349,12 @@ public class PlayerTrainManager : MonoBehaviour
 	void OverSpeedingRed (bool setred)
 	{
 		if (setred) {
-			if (Game.messagingSystem.alertText [3].color == gameUIyellow) {
-				Game.messagingSystem.alertText [3].color = gameUIred;
+			if (Game.messagingSystem.alertText [(int)AlertType.trainspeed].color == gameUIyellow) {
+				Game.messagingSystem.alertText [(int)AlertType.trainspeed].color = gameUIred;
 			}
 		} else {
-			if (Game.messagingSystem.alertText [3].color == gameUIred) {
-				Game.messagingSystem.alertText [3].color = gameUIyellow;
+			if (Game.messagingSystem.alertText [(int)AlertType.trainspeed].color == gameUIred) {
+				Game.messagingSystem.alertText [(int)AlertType.trainspeed].color = gameUIyellow;
 			}
 		}
 	}
@@ -659,8 +659,8 @@ public class PlayerTrainManager : MonoBehaviour
 
 	public void setSignalActive (bool active)
 	{
-		if (active != Game.messagingSystem.text_parent [0].activeInHierarchy) {
-			Game.messagingSystem.text_parent [0].SetActive (active);
+		if (active != Game.messagingSystem.text_parent [(int)AlertType.upcoming_signal].activeInHierarchy) {
+			Game.messagingSystem.text_parent [(int)AlertType.upcoming_signal].SetActive (active);
 			Game.messagingSystem.SignalDisplay.SetActive (active);
 			Game.messagingSystem.SignalLight.SetActive (active);
 			stoppedAtSignal = false;
@@ -769,12 +769,12 @@ public class PlayerTrainManager : MonoBehaviour
 	IEnumerator SpeedLimitLabelFlash ()
 	{
 		if (isRenderCamActive) {
-			Game.messagingSystem.alertLabel [2].gameObject.SetActive (false);
+			Game.messagingSystem.alertLabel [(int)AlertType.speedlimit].gameObject.SetActive (false);
 		} else { 
 			for (int i = 0; i < 3; i++) {
-				Game.messagingSystem.alertLabel [2].gameObject.SetActive (false);
+				Game.messagingSystem.alertLabel [(int)AlertType.speedlimit].gameObject.SetActive (false);
 				yield return new WaitForSeconds (0.4f);
-				Game.messagingSystem.alertLabel [2].gameObject.SetActive (true);
+				Game.messagingSystem.alertLabel [(int)AlertType.speedlimit].gameObject.SetActive (true);
 				yield return new WaitForSeconds (0.4f);
 			}
 		}
@@ -794,8 +794,8 @@ public class PlayerTrainManager : MonoBehaviour
 			}
 			is_kmph = (PlayerPrefs.GetInt ("advanced5") == 0);
 			if (!is_kmph) {
-				Game.messagingSystem.alertUnit [3].text = "\tMPH";
-				Game.messagingSystem.alertUnit [2].text = "\tMPH";
+				Game.messagingSystem.alertUnit [(int)AlertType.trainspeed].text = "\tMPH";
+				Game.messagingSystem.alertUnit [(int)AlertType.speedlimit].text = "\tMPH";
 			}
 			gameState = GameState.playing;
 			near_limit = PlayerPrefs.GetInt ("advanced6") != 0 ? 10000f : 300f;
@@ -880,7 +880,7 @@ public class PlayerTrainManager : MonoBehaviour
 			StartCoroutine (ReassigningPositionLoop ());
 			StartCoroutine (ReverseBufferCheckCoroutine ());
 
-			Game.messagingSystem.alertText [4].color = gameUIyellow;
+			Game.messagingSystem.alertText [(int)AlertType.next_station].color = gameUIyellow;
 
 		} catch (Exception e) {
 			FeatureManager.handleException (e.StackTrace.ToString ());
@@ -1055,9 +1055,9 @@ public class PlayerTrainManager : MonoBehaviour
 			trainController.current_speed = -speed * 0.205f;
 
 		if (is_kmph) {
-			Game.messagingSystem.alertText [3].text = Mathf.RoundToInt (Mathf.Abs (speed)) + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.trainspeed].text = Mathf.RoundToInt (Mathf.Abs (speed)) + (string.Empty);
 		} else {
-			Game.messagingSystem.alertText [3].text = Mathf.RoundToInt (Mathf.Abs (speed * 0.6214f)) + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.trainspeed].text = Mathf.RoundToInt (Mathf.Abs (speed * 0.6214f)) + (string.Empty);
 		}
 	}
 
@@ -1078,25 +1078,25 @@ public class PlayerTrainManager : MonoBehaviour
 	IEnumerator DistToStationFlash ()
 	{
 		while (distToStationBlinker) {
-			Game.messagingSystem.alertLabel [4].gameObject.SetActive (false);
+			Game.messagingSystem.alertLabel [(int)AlertType.next_station].gameObject.SetActive (false);
 			yield return new WaitForSeconds (0.4f);
-			Game.messagingSystem.alertLabel [4].gameObject.SetActive (true);
+			Game.messagingSystem.alertLabel [(int)AlertType.next_station].gameObject.SetActive (true);
 			yield return new WaitForSeconds (0.4f);
 			yield return null;
 		}
-		Game.messagingSystem.alertLabel [4].gameObject.SetActive (true);
+		Game.messagingSystem.alertLabel [(int)AlertType.next_station].gameObject.SetActive (true);
 		yield return null;
 	}
 
 	void DistToStationGreen (bool setgreen)
 	{
 		if (setgreen) {
-			if (Game.messagingSystem.alertText [4].color == gameUIyellow) {
-				Game.messagingSystem.alertText [4].color = gameUIgreen;
+			if (Game.messagingSystem.alertText [(int)AlertType.next_station].color == gameUIyellow) {
+				Game.messagingSystem.alertText [(int)AlertType.next_station].color = gameUIgreen;
 			}
 		} else {
-			if (Game.messagingSystem.alertText [4].color == gameUIgreen) {
-				Game.messagingSystem.alertText [4].color = gameUIyellow;
+			if (Game.messagingSystem.alertText [(int)AlertType.next_station].color == gameUIgreen) {
+				Game.messagingSystem.alertText [(int)AlertType.next_station].color = gameUIyellow;
 			}
 		}
 	}
@@ -1287,14 +1287,14 @@ public class PlayerTrainManager : MonoBehaviour
 			if (current_speedlimit != -10) {
 				if (is_kmph) {
 					
-					Game.messagingSystem.alertText [2].text = string.Empty + current_speedlimit;
+					Game.messagingSystem.alertText [(int)AlertType.speedlimit].text = string.Empty + current_speedlimit;
 					if (dist_to_trackitem [1] < near_limit) {
-						Game.messagingSystem.alertText [7].text = string.Empty + Mathf.RoundToInt (next_speedlimit);
+						Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_number].text = string.Empty + Mathf.RoundToInt (next_speedlimit);
 					}
 				} else {
-					Game.messagingSystem.alertText [2].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (current_speedlimit * 0.6214f));
+					Game.messagingSystem.alertText [(int)AlertType.speedlimit].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (current_speedlimit * 0.6214f));
 					if (dist_to_trackitem [1] < near_limit) {
-						Game.messagingSystem.alertText [7].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (next_speedlimit * 0.6214f));
+						Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_number].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (next_speedlimit * 0.6214f));
 					}
 				}
 			} else {
@@ -1303,17 +1303,17 @@ public class PlayerTrainManager : MonoBehaviour
 		}
 
 		if (condition) {
-			if (!Game.messagingSystem.text_parent [5].activeInHierarchy) {
+			if (!Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].activeInHierarchy) {
 				if (!isRenderCamActive) {
-					Game.messagingSystem.text_parent [5].SetActive (true);
+					Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].SetActive (true);
 				} else {
-					Game.messagingSystem.text_parent [5].SetActive (false);
+					Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].SetActive (false);
 				}
 			}
-			Game.messagingSystem.alertText [5].text = string.Empty + Mathf.RoundToInt (dist_to_trackitem [1]);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_dist].text = string.Empty + Mathf.RoundToInt (dist_to_trackitem [1]);
 		} else {
-			if (Game.messagingSystem.text_parent [5].activeInHierarchy) {
-				Game.messagingSystem.text_parent [5].SetActive (false);
+			if (Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].activeInHierarchy) {
+				Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].SetActive (false);
 			}
 		}
 	}
