@@ -117,8 +117,8 @@ public class AITrainManager : MonoBehaviour
 	float allowedSpeed ()
 	{
 		float next = -10f;
-		if (train.is_item_exist [1]) {
-			int[] limits = train.track_item [1].GetComponent<SpeedLimitController> ().speedlimit;
+		if (train.is_item_exist [(int)TrackItemType.speedlimit]) {
+			int[] limits = train.track_item [(int)TrackItemType.speedlimit].GetComponent<SpeedLimitController> ().speedlimit;
 			int here = train.direction == Direction.forward ? 0 : 1;
 			if (limits [here] != -10) {
 				limit = limits [here];
@@ -127,7 +127,7 @@ public class AITrainManager : MonoBehaviour
 		}
 		float allowed = limit;
 		if (next != -10f && next < limit) {
-			allowed = Mathf.Min (allowed, curve (Mathf.Abs (train.track_item [1].track_position - train.current_position), next));
+			allowed = Mathf.Min (allowed, curve (Mathf.Abs (train.track_item [(int)TrackItemType.speedlimit].track_position - train.current_position), next));
 		}
 		if (train.checkIfConnectingSpline ()) {
 			allowed = Mathf.Min (allowed, changer_speed);

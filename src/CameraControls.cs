@@ -382,16 +382,16 @@ public class CameraControls : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Works as a three-state machine over the train's track item slot 3. NoSignalAssigned attaches
-	/// to that signal. SignalAssigned watches for the slot to hold a new signal. NextSignalFound
-	/// keeps the camera on whichever signal is closer to the train.
+	/// Works as a three-state machine over the train's signal slot of track_item. NoSignalAssigned
+	/// attaches to that signal. SignalAssigned watches for the slot to hold a new signal.
+	/// NextSignalFound keeps the camera on whichever signal is closer to the train.
 	/// </summary>
 	public void SignalCamera ()
 	{
-		if (assign == SignalAssign.NoSignalAssigned && player_engine.GetComponent<TrainController> ().is_item_exist [3]) {
-			if (player_engine.GetComponent<TrainController> ().track_item [3] != null) {
-				prev_signal = player_engine.GetComponent<TrainController> ().track_item [3];
-				current_signal = player_engine.GetComponent<TrainController> ().track_item [3];
+		if (assign == SignalAssign.NoSignalAssigned && player_engine.GetComponent<TrainController> ().is_item_exist [(int)TrackItemType.Signal]) {
+			if (player_engine.GetComponent<TrainController> ().track_item [(int)TrackItemType.Signal] != null) {
+				prev_signal = player_engine.GetComponent<TrainController> ().track_item [(int)TrackItemType.Signal];
+				current_signal = player_engine.GetComponent<TrainController> ().track_item [(int)TrackItemType.Signal];
 				mainCamera.transform.parent = current_signal.transform.FindChild ("campos" + CamCount).transform;
 				mainCamera.transform.position = mainCamera.transform.parent.position;
 				assign = SignalAssign.SignalAssigned;
@@ -399,8 +399,8 @@ public class CameraControls : MonoBehaviour
 			}
 		}
 		
-		if(assign==SignalAssign.SignalAssigned && player_engine.GetComponent<TrainController>().is_item_exist[3] && (prev_signal!=player_engine.GetComponent<TrainController>().track_item[3])) {
-				current_signal=player_engine.GetComponent<TrainController>().track_item[3];
+		if(assign==SignalAssign.SignalAssigned && player_engine.GetComponent<TrainController>().is_item_exist[(int)TrackItemType.Signal] && (prev_signal!=player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal])) {
+				current_signal=player_engine.GetComponent<TrainController>().track_item[(int)TrackItemType.Signal];
 				assign=SignalAssign.NextSignalFound; 
 
 		}

@@ -103,33 +103,33 @@ public class PlayerTrainManager : MonoBehaviour
 	{
 		condition = false;
 
-		if (stored_track_item [3] == null || trainController.pathFinder.selected_path == null) {
-			if (trainController.is_item_exist [3]) {
+		if (stored_track_item [(int)TrackItemType.Signal] == null || trainController.pathFinder.selected_path == null) {
+			if (trainController.is_item_exist [(int)TrackItemType.Signal]) {
 				condition = true;
-				traincon_state = (int)trainController.track_item [3].GetComponent<SignalController> ().state;
+				traincon_state = (int)trainController.track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state;
 				if (stored_state != traincon_state) {
-					stored_track_item [3] = trainController.track_item [3];
-					stored_state = (int)stored_track_item [3].GetComponent<SignalController> ().state;
+					stored_track_item [(int)TrackItemType.Signal] = trainController.track_item [(int)TrackItemType.Signal];
+					stored_state = (int)stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state;
 					refreshSignalLights ();
 				}
-				dist_to_trackitem [3] = Mathf.Abs (trainController.current_position - trainController.track_item [3].track_position);
+				dist_to_trackitem [(int)TrackItemType.Signal] = Mathf.Abs (trainController.current_position - trainController.track_item [(int)TrackItemType.Signal].track_position);
 			}
 		} else {
 			condition = true;
-			traincon_state = (int)stored_track_item [3].GetComponent<SignalController> ().state;
+			traincon_state = (int)stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state;
 			if (stored_state != traincon_state) {
-				stored_state = (int)stored_track_item [3].GetComponent<SignalController> ().state;
+				stored_state = (int)stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state;
 				refreshSignalLights ();
 			}
 		}
 
-		if (dist_to_trackitem [3] < near_limit && dist_to_trackitem [3] > 3 && !trainController.isReverse && condition) {
+		if (dist_to_trackitem [(int)TrackItemType.Signal] < near_limit && dist_to_trackitem [(int)TrackItemType.Signal] > 3 && !trainController.isReverse && condition) {
 			if (!withinSignalRange) {
 				withinSignalRange = true;
 				refreshSignalLights ();
 				setSignalActive (true);
 			}
-			Game.messagingSystem.alertText [(int)AlertType.upcoming_signal].text = (int)dist_to_trackitem [3] - 3 + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_signal].text = (int)dist_to_trackitem [(int)TrackItemType.Signal] - 3 + (string.Empty);
 		} else {
 			if (withinSignalRange) {
 				withinSignalRange = false;
@@ -157,15 +157,15 @@ public class PlayerTrainManager : MonoBehaviour
 		}
 
 		if (!trainController.isReverse) {
-			if (stored_track_item [2] == null) {
-				dist_to_trackitem [2] = (Game.target_station.track_position - trainController.current_position);
+			if (stored_track_item [(int)TrackItemType.station] == null) {
+				dist_to_trackitem [(int)TrackItemType.station] = (Game.target_station.track_position - trainController.current_position);
 			}
 		}
 
 		if (playerPathStatus == PlayerPathStatus.station_missed) {
-			dist_to_trackitem [2] = (Game.target_station.track_position - trainController.current_position);
+			dist_to_trackitem [(int)TrackItemType.station] = (Game.target_station.track_position - trainController.current_position);
 			if (actualTrainDirection == Direction.forward) {
-				if (StationChangeActivitiesCheck && dist_to_trackitem [2] > -15f && dist_to_trackitem [2] < 30f) {
+				if (StationChangeActivitiesCheck && dist_to_trackitem [(int)TrackItemType.station] > -15f && dist_to_trackitem [(int)TrackItemType.station] < 30f) {
 					DistToStationGreen (true);
 					if (trainController.current_speed == 0) {
 						StartCoroutine (StationChangeActivities (false));
@@ -174,7 +174,7 @@ public class PlayerTrainManager : MonoBehaviour
 					DistToStationGreen (false);
 				}
 			} else {
-				if (StationChangeActivitiesCheck && dist_to_trackitem [2] < min_value && dist_to_trackitem [2] > -max_value) {
+				if (StationChangeActivitiesCheck && dist_to_trackitem [(int)TrackItemType.station] < min_value && dist_to_trackitem [(int)TrackItemType.station] > -max_value) {
 					DistToStationGreen (true);
 					if (trainController.current_speed == 0) {
 						StartCoroutine (StationChangeActivities (false));
@@ -184,10 +184,10 @@ public class PlayerTrainManager : MonoBehaviour
 				}
 			}
 		} else {
-			if (StationChangeActivitiesCheck && Mathf.Abs (dist_to_trackitem [2]) < max_value) {
+			if (StationChangeActivitiesCheck && Mathf.Abs (dist_to_trackitem [(int)TrackItemType.station]) < max_value) {
 				DistToStationGreen (true);
 				if (trainController.current_speed == 0) {
-					if (trainController.track_item [2] == Game.target_station) {
+					if (trainController.track_item [(int)TrackItemType.station] == Game.target_station) {
 						StartCoroutine (StationChangeActivities (false));
 					}
 				}
@@ -195,7 +195,7 @@ public class PlayerTrainManager : MonoBehaviour
 				DistToStationGreen (false);
 			}
 			if (trainController.pathFinder.selected_path != null) {
-				if (StationChangeActivitiesCheck && Mathf.Abs (dist_to_trackitem [2]) < 200) {
+				if (StationChangeActivitiesCheck && Mathf.Abs (dist_to_trackitem [(int)TrackItemType.station]) < 200) {
 					if (!distToStationBlinker) {
 						this.messageSystem.kind [6].phrase = "APPROACHING STATION";
 						this.messageSystem.kind [6].phrase += ":\t" + Game.tierData.cities [0] [Game.target_station.GetComponent<StationController> ().station_id - 1];
@@ -209,20 +209,20 @@ public class PlayerTrainManager : MonoBehaviour
 			}
 		}
 		if (StationChangeActivitiesCheck) {
-			Game.messagingSystem.alertText [(int)AlertType.next_station].text = Mathf.RoundToInt (Mathf.Abs (dist_to_trackitem [2])) + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.next_station].text = Mathf.RoundToInt (Mathf.Abs (dist_to_trackitem [(int)TrackItemType.station])) + (string.Empty);
 		}
 	}
 
 	public void CheckForTrackChange ()
 	{
 		condition = false;
-		if (stored_track_item [0] != null && stored_track_item [0].connected_track == trainController.current_track && !trainController.is_connecting_spline && dist_to_trackitem [0] < near_limit) {
+		if (stored_track_item [(int)TrackItemType.trackchange] != null && stored_track_item [(int)TrackItemType.trackchange].connected_track == trainController.current_track && !trainController.is_connecting_spline && dist_to_trackitem [(int)TrackItemType.trackchange] < near_limit) {
 			condition = true;
 		}
 
 		if (condition) {
-			if (condition != isShowing [0]) {
-				isShowing [0] = condition;
+			if (condition != isShowing [(int)TrackItemType.trackchange]) {
+				isShowing [(int)TrackItemType.trackchange] = condition;
 				if (speed > current_speedlimit) {
 					this.messageSystem.messageQueue (27);
 				} else {
@@ -232,14 +232,14 @@ public class PlayerTrainManager : MonoBehaviour
 				Game.messagingSystem.alertLabel [(int)AlertType.upcoming_trackchange].gameObject.SetActive (true);
 				Game.messagingSystem.alertUnit [(int)AlertType.upcoming_trackchange].gameObject.SetActive (true);
 			}
-			Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].text = (int)dist_to_trackitem [0] + (string.Empty);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].text = (int)dist_to_trackitem [(int)TrackItemType.trackchange] + (string.Empty);
 		} else {
-			if (condition != isShowing [0]) {
-				isShowing [0] = condition;
+			if (condition != isShowing [(int)TrackItemType.trackchange]) {
+				isShowing [(int)TrackItemType.trackchange] = condition;
 				Game.messagingSystem.alertText [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
 				Game.messagingSystem.alertLabel [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
 				Game.messagingSystem.alertUnit [(int)AlertType.upcoming_trackchange].gameObject.SetActive (false);
-				isSameTrack [0] = false;
+				isSameTrack [(int)TrackItemType.trackchange] = false;
 			}
 		}
 	}
@@ -490,12 +490,12 @@ public class PlayerTrainManager : MonoBehaviour
 
 	public void refreshSignalLights ()
 	{
-		if (stored_track_item [3] != null) {
-			if (stored_track_item [3].GetComponent<SignalController> ().state == SignalState.Red) {
+		if (stored_track_item [(int)TrackItemType.Signal] != null) {
+			if (stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state == SignalState.Red) {
 				Game.messagingSystem.SignalLight.GetComponent<RectTransform> ().localPosition = Game.messagingSystem.textposition [0];
 				Game.messagingSystem.SignalLight.GetComponent<Image> ().color = gameUIred;
 			}   
-			if (stored_track_item [3].GetComponent<SignalController> ().state == SignalState.Green) {
+			if (stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state == SignalState.Green) {
 				Game.messagingSystem.SignalLight.GetComponent<RectTransform> ().localPosition = Game.messagingSystem.textposition [1];
 				Game.messagingSystem.SignalLight.GetComponent<Image> ().color = Color.green;
 			}
@@ -504,7 +504,7 @@ public class PlayerTrainManager : MonoBehaviour
 
 	IEnumerator RelocateRoutine ()
 	{
-		while (Mathf.Abs (relocateDist - dist_to_trackitem [2]) <= 300) {
+		while (Mathf.Abs (relocateDist - dist_to_trackitem [(int)TrackItemType.station]) <= 300) {
 			yield return new WaitForSeconds (1);
 		}
 		if(Game.target_station == null) {
@@ -546,9 +546,9 @@ public class PlayerTrainManager : MonoBehaviour
 			yield return new WaitForSeconds (2);
 			signalRedCheck = false;
 			
-			if (trainController.pathFinder.selected_path != null && stored_track_item [3] != null) {
-				if (stored_track_item [3].GetComponent<SignalController> ().state == SignalState.Red
-				    && dist_to_trackitem [3] < 300 && dist_to_trackitem [3] > 0f) {
+			if (trainController.pathFinder.selected_path != null && stored_track_item [(int)TrackItemType.Signal] != null) {
+				if (stored_track_item [(int)TrackItemType.Signal].GetComponent<SignalController> ().state == SignalState.Red
+				    && dist_to_trackitem [(int)TrackItemType.Signal] < 300 && dist_to_trackitem [(int)TrackItemType.Signal] > 0f) {
 					signalRedCheck = true;
 				}
 			}
@@ -630,8 +630,8 @@ public class PlayerTrainManager : MonoBehaviour
 
 	void ReverseBufferCheck ()
 	{
-		if (trainController.is_item_exist [1]) {
-			TrackItem item = trainController.track_item [1];
+		if (trainController.is_item_exist [(int)TrackItemType.speedlimit]) {
+			TrackItem item = trainController.track_item [(int)TrackItemType.speedlimit];
 			if (Mathf.Abs (Mathf.Abs (item.track_position - trainController.current_position)) < train_length) {
 				if (trainController.direction == Direction.forward) {
 					if (item.GetComponent<SpeedLimitController> ().speedlimit [0] == -10) {
@@ -1223,8 +1223,8 @@ public class PlayerTrainManager : MonoBehaviour
 	public float getDistanceToTrackChangeItem ()
 	{
 		float distance = Mathf.RoundToInt (Mathf.Abs (trainController.pathFinder.getDistanceToTrackChangeItem ()));
-		if (distance == 0 && trainController.is_item_exist [0]) {
-			distance = Mathf.RoundToInt (Mathf.Abs (trainController.track_item [0].track_position - trainController.current_position)) ;
+		if (distance == 0 && trainController.is_item_exist [(int)TrackItemType.trackchange]) {
+			distance = Mathf.RoundToInt (Mathf.Abs (trainController.track_item [(int)TrackItemType.trackchange].track_position - trainController.current_position)) ;
 		}
 
 		return distance;
@@ -1238,8 +1238,8 @@ public class PlayerTrainManager : MonoBehaviour
 	public float getDistanceToSignal ()
 	{
 		float distance = Mathf.RoundToInt (Mathf.Abs (trainController.pathFinder.getDistanceToSignal ()));
-		if (distance == 0 && trainController.is_item_exist [3]) {
-			distance = Mathf.RoundToInt (Mathf.Abs (trainController.track_item [3].track_position - trainController.current_position));
+		if (distance == 0 && trainController.is_item_exist [(int)TrackItemType.Signal]) {
+			distance = Mathf.RoundToInt (Mathf.Abs (trainController.track_item [(int)TrackItemType.Signal].track_position - trainController.current_position));
 		}
 		return distance;
 	}
@@ -1262,18 +1262,18 @@ public class PlayerTrainManager : MonoBehaviour
 	public void getDistanceToSpeedLimit ()
 	{
 		condition = false;
-		if (stored_track_item [1] == null) {
+		if (stored_track_item [(int)TrackItemType.speedlimit] == null) {
 			if (trainController.pathFinder.selected_path == null) {
-				if (trainController.is_item_exist [1]) {
+				if (trainController.is_item_exist [(int)TrackItemType.speedlimit]) {
 					condition = true;
-					speedlimit_item = trainController.track_item [1];
-					stored_distance [1] = Mathf.Abs (speedlimit_item.track_position - trainController.current_position);
+					speedlimit_item = trainController.track_item [(int)TrackItemType.speedlimit];
+					stored_distance [(int)TrackItemType.speedlimit] = Mathf.Abs (speedlimit_item.track_position - trainController.current_position);
 				} else {
 					condition = false;
 				}
 			}
 		} else {
-			speedlimit_item = stored_track_item [1];
+			speedlimit_item = stored_track_item [(int)TrackItemType.speedlimit];
 			condition = true;
 		}
 		if (condition) {
@@ -1288,12 +1288,12 @@ public class PlayerTrainManager : MonoBehaviour
 				if (is_kmph) {
 					
 					Game.messagingSystem.alertText [(int)AlertType.speedlimit].text = string.Empty + current_speedlimit;
-					if (dist_to_trackitem [1] < near_limit) {
+					if (dist_to_trackitem [(int)TrackItemType.speedlimit] < near_limit) {
 						Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_number].text = string.Empty + Mathf.RoundToInt (next_speedlimit);
 					}
 				} else {
 					Game.messagingSystem.alertText [(int)AlertType.speedlimit].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (current_speedlimit * 0.6214f));
-					if (dist_to_trackitem [1] < near_limit) {
+					if (dist_to_trackitem [(int)TrackItemType.speedlimit] < near_limit) {
 						Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_number].text = string.Empty + Mathf.RoundToInt (Mathf.Abs (next_speedlimit * 0.6214f));
 					}
 				}
@@ -1310,7 +1310,7 @@ public class PlayerTrainManager : MonoBehaviour
 					Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].SetActive (false);
 				}
 			}
-			Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_dist].text = string.Empty + Mathf.RoundToInt (dist_to_trackitem [1]);
+			Game.messagingSystem.alertText [(int)AlertType.upcoming_speedlimit_dist].text = string.Empty + Mathf.RoundToInt (dist_to_trackitem [(int)TrackItemType.speedlimit]);
 		} else {
 			if (Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].activeInHierarchy) {
 				Game.messagingSystem.text_parent [(int)AlertType.upcoming_speedlimit_dist].SetActive (false);

@@ -173,11 +173,11 @@ public class TrainPathFinder : MonoBehaviour
 				selected_path.removeTrains();
 				if (selected_path.path[0].trackItemType == TrackItemType.station)
 				{
-					if (!trainController.is_item_exist[2])
+					if (!trainController.is_item_exist[(int)TrackItemType.station])
 					{
 						Debug.LogException(new Exception("train" + base.name + "station not found " + selected_path.path[0].name));
 					}
-					else if (trainController.track_item[2] != selected_path.path[0])
+					else if (trainController.track_item[(int)TrackItemType.station] != selected_path.path[0])
 					{
 						Debug.LogException(new Exception("train" + base.name + "station not the same " + selected_path.path[0].name));
 					}
@@ -410,9 +410,9 @@ public class TrainPathFinder : MonoBehaviour
 			{
 				for (int i = 0; i < selected_path.path.Count; i++)
 				{
-					if (selected_path.path[i].trackItemType == TrackItemType.trackchange && selected_path.path[i].gameObject.transform.parent.GetComponent<ConnectingTrack>().getSwitchState(GetComponent<TrackItem>()) && trainController.track_item[0].connected_track == selected_path.path[i].connected_track && checkIfForward(selected_path.path[i]))
+					if (selected_path.path[i].trackItemType == TrackItemType.trackchange && selected_path.path[i].gameObject.transform.parent.GetComponent<ConnectingTrack>().getSwitchState(GetComponent<TrackItem>()) && trainController.track_item[(int)TrackItemType.trackchange].connected_track == selected_path.path[i].connected_track && checkIfForward(selected_path.path[i]))
 					{
-						return Mathf.Abs(trainController.track_item[0].track_position - trainController.current_position);
+						return Mathf.Abs(trainController.track_item[(int)TrackItemType.trackchange].track_position - trainController.current_position);
 					}
 				}
 			}
@@ -579,7 +579,7 @@ public class TrainPathFinder : MonoBehaviour
 			{
 				for (int i = 0; i < selected_path.path.Count; i++)
 				{
-					if (selected_path.path[i].trackItemType == TrackItemType.trackchange && selected_path.path[i].gameObject.transform.parent.GetComponent<ConnectingTrack>().getSwitchState(GetComponent<TrackItem>()) && trainController.is_item_exist[0] && trainController.track_item[0].connected_track == selected_path.path[i].connected_track && checkIfForward(selected_path.path[i]))
+					if (selected_path.path[i].trackItemType == TrackItemType.trackchange && selected_path.path[i].gameObject.transform.parent.GetComponent<ConnectingTrack>().getSwitchState(GetComponent<TrackItem>()) && trainController.is_item_exist[(int)TrackItemType.trackchange] && trainController.track_item[(int)TrackItemType.trackchange].connected_track == selected_path.path[i].connected_track && checkIfForward(selected_path.path[i]))
 					{
 						return selected_path.path[i];
 					}
@@ -961,9 +961,9 @@ public class TrainPathFinder : MonoBehaviour
 	{
 		if (!isSelected)
 		{
-			if (selected_path == null && GetComponent<TrainController>().is_item_exist[3])
+			if (selected_path == null && GetComponent<TrainController>().is_item_exist[(int)TrackItemType.Signal])
 			{
-				GetComponent<TrainController>().track_item[3].GetComponent<SignalController>().changeSignalState(SignalState.Red, base.name);
+				GetComponent<TrainController>().track_item[(int)TrackItemType.Signal].GetComponent<SignalController>().changeSignalState(SignalState.Red, base.name);
 			}
 			return;
 		}
