@@ -858,11 +858,11 @@ public class TrainPathFinder : MonoBehaviour
 					{
 						try
 						{
-							if (paths[i].path[j].adjacent_track_items[1] != null && (paths[i].path[j].adjacent_track_items[1].trackItemType == TrackItemType.Train || paths[i].path[j].adjacent_track_items[1].trackItemType == TrackItemType.Compartment) && paths[i].path[j].adjacent_track_items[1].getTrainController() != trainController)
+							if (paths[i].path[j].adjacent_track_items[(int)Direction.forward] != null && (paths[i].path[j].adjacent_track_items[(int)Direction.forward].trackItemType == TrackItemType.Train || paths[i].path[j].adjacent_track_items[(int)Direction.forward].trackItemType == TrackItemType.Compartment) && paths[i].path[j].adjacent_track_items[(int)Direction.forward].getTrainController() != trainController)
 							{
 								if (trainController.isLog)
 								{
-									Debug.Log(i + "not selected due to Station with train nearby" + paths[i].path[j].adjacent_track_items[1].getTrainController().name + "   platform:" + paths[i].path[paths[i].path.Count - 1].GetComponent<StationController>().platform_id);
+									Debug.Log(i + "not selected due to Station with train nearby" + paths[i].path[j].adjacent_track_items[(int)Direction.forward].getTrainController().name + "   platform:" + paths[i].path[paths[i].path.Count - 1].GetComponent<StationController>().platform_id);
 								}
 								setPathState(PathSelectState.no_way, i);
 								j = paths[i].path.Count;
@@ -874,11 +874,11 @@ public class TrainPathFinder : MonoBehaviour
 						}
 						try
 						{
-							if (paths[i].path[j].adjacent_track_items[0] != null && (paths[i].path[j].adjacent_track_items[0].trackItemType == TrackItemType.Train || paths[i].path[j].adjacent_track_items[0].trackItemType == TrackItemType.Compartment) && paths[i].path[j].adjacent_track_items[0].getTrainController() != trainController)
+							if (paths[i].path[j].adjacent_track_items[(int)Direction.backward] != null && (paths[i].path[j].adjacent_track_items[(int)Direction.backward].trackItemType == TrackItemType.Train || paths[i].path[j].adjacent_track_items[(int)Direction.backward].trackItemType == TrackItemType.Compartment) && paths[i].path[j].adjacent_track_items[(int)Direction.backward].getTrainController() != trainController)
 							{
 								if (trainController.isLog)
 								{
-									Debug.Log(i + "not selected due to Station with train nearby" + paths[i].path[j].adjacent_track_items[0].getTrainController().name + "   platform:" + paths[i].path[paths[i].path.Count - 1].GetComponent<StationController>().platform_id);
+									Debug.Log(i + "not selected due to Station with train nearby" + paths[i].path[j].adjacent_track_items[(int)Direction.backward].getTrainController().name + "   platform:" + paths[i].path[paths[i].path.Count - 1].GetComponent<StationController>().platform_id);
 								}
 								setPathState(PathSelectState.no_way, i);
 								j = paths[i].path.Count;
