@@ -92,7 +92,7 @@ public class MessageSystem : MonoBehaviour
 	IEnumerator helpArrowMove(int dir){
 		counter = 0;
 		while(counter<15){
-			if(dir == 1){
+			if(dir == (int)directions.vertical){
 				if(!arrowFlag){
 					while(helpArrow.GetComponent<RectTransform>().localPosition.y>-20f) {
 						helpArrow.GetComponent<RectTransform>().localPosition = new Vector3(helpArrow.GetComponent<RectTransform>().localPosition.x,helpArrow.GetComponent<RectTransform>().localPosition.y-incrementValue*Time.deltaTime*60f,helpArrow.GetComponent<RectTransform>().localPosition.z);
@@ -110,7 +110,7 @@ public class MessageSystem : MonoBehaviour
 					counter++;
 				}
 			}
-			else if(dir == 0){
+			else if(dir == (int)directions.horizontal){
 				if(!arrowFlag){
 					while(helpArrow.GetComponent<RectTransform>().localPosition.x>-20f) {
 						helpArrow.GetComponent<RectTransform>().localPosition = new Vector3(helpArrow.GetComponent<RectTransform>().localPosition.x-incrementValue*Time.deltaTime*60f,helpArrow.GetComponent<RectTransform>().localPosition.y,helpArrow.GetComponent<RectTransform>().localPosition.z);
@@ -336,10 +336,10 @@ public class MessageSystem : MonoBehaviour
 
 	public void messageQueue(int q){
 		try{
-			if((int)Game.playerTrainManager.gameState == 0){
-				if((int)kind[q].priority == 1){
+			if(Game.playerTrainManager.gameState == GameState.playing){
+				if(kind[q].priority == priorities.medium){
 					for(int i=0;i<queue.Count;i++){
-						if((int)kind[queue[i]].priority == 0){
+						if(kind[queue[i]].priority == priorities.low){
 							queue.RemoveAt (i);
 							i--;
 						}
@@ -348,7 +348,7 @@ public class MessageSystem : MonoBehaviour
 						StartCoroutine(HideMenu());
 					}
 				}
-				else if((int)kind[q].priority == 2){
+				else if(kind[q].priority == priorities.high){
 					queue.Clear();	
 					if(messageDisplayed){
 						StartCoroutine(HideMenu());
@@ -373,7 +373,7 @@ public class MessageSystem : MonoBehaviour
 			messageText.text = kind[index].phrase;
 			messageBG.color = colors[(int)kind[index].color];
 			messageSymbol.sprite = categorySymbols[(int)kind[index].category];
-			if((int)kind[index].polarity!= 2){
+			if(kind[index].polarity!= polarities.neutral){
 				UISoundManager.AS[(int)kind[index].polarity].Play();
 			}
 			if(index == 32){
