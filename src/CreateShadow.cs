@@ -144,50 +144,50 @@ public class CreateShadow : MonoBehaviour
         Vector3 upper;
         Vector3 lower;
         int count = this.shadowRenderers.Count;
-        bool flag = false;
+        bool found = false;
         // The box starts inverted at plus and minus float.MaxValue, so the first renderer sets
         // both corners.
-        lower = new Vector3(3.40282347E+38f, 3.40282347E+38f, 3.40282347E+38f);
-        upper = new Vector3(-3.40282347E+38f, -3.40282347E+38f, -3.40282347E+38f);
+        lower = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+        upper = new Vector3(-float.MaxValue, -float.MaxValue, -float.MaxValue);
         for (int i = 0; i < count; i++)
         {
             Renderer renderer = this.shadowRenderers[i];
             if (renderer != null)
             {
                 Bounds bounds = renderer.bounds;
-                Vector3 vector3 = bounds.center;
+                Vector3 middle = bounds.center;
                 Vector3 extents = bounds.extents;
-                float num3 = vector3.x - extents.x;
-                if (num3 < lower.x)
+                float minX = middle.x - extents.x;
+                if (minX < lower.x)
                 {
-                    lower.x = num3;
+                    lower.x = minX;
                 }
-                float num4 = vector3.x + extents.x;
-                if (num4 > upper.x)
+                float maxX = middle.x + extents.x;
+                if (maxX > upper.x)
                 {
-                    upper.x = num4;
+                    upper.x = maxX;
                 }
-                float num5 = vector3.y - extents.y;
-                if (num5 < lower.y)
+                float minY = middle.y - extents.y;
+                if (minY < lower.y)
                 {
-                    lower.y = num5;
+                    lower.y = minY;
                 }
-                float num6 = vector3.y + extents.y;
-                if (num6 > upper.y)
+                float maxY = middle.y + extents.y;
+                if (maxY > upper.y)
                 {
-                    upper.y = num6;
+                    upper.y = maxY;
                 }
-                float num7 = vector3.z + extents.z;
-                if (num7 > upper.z)
+                float maxZ = middle.z + extents.z;
+                if (maxZ > upper.z)
                 {
-                    upper.z = num7;
+                    upper.z = maxZ;
                 }
-                float num8 = vector3.z - extents.z;
-                if (num8 < lower.z)
+                float minZ = middle.z - extents.z;
+                if (minZ < lower.z)
                 {
-                    lower.z = num8;
+                    lower.z = minZ;
                 }
-                flag = true;
+                found = true;
             }
         }
         center.x = 0.5f * (upper.x + lower.x);
@@ -200,7 +200,7 @@ public class CreateShadow : MonoBehaviour
         max.z = 0.6f * (upper.z - lower.z);
         // When false, the outputs come from the untouched extremes and carry no meaning, so
         // callers must check the result.
-        return flag;
+        return found;
     }
     /// <summary>
     /// Needs areaB and a non-empty shadowDrawLayer. Otherwise it only marks the shadow inactive,
@@ -228,7 +228,7 @@ public class CreateShadow : MonoBehaviour
             // Points the camera and projector straight down; LateUpdate replaces this with areaB's
             // rotation.
             this.projectorTransform.localRotation = Quaternion.AngleAxis(90f, Vector3.right);
-            this.replacementShader = Material_0.shader;
+            this.replacementShader = ShadowMaterial.shader;
             this.shadowCamera = go.AddComponent<Camera>();
             this.shadowCamera.clearFlags = CameraClearFlags.Color;
             // The background is white because white leaves receivers unchanged under the
@@ -251,7 +251,7 @@ public class CreateShadow : MonoBehaviour
             }
             // The falloff variant is chosen only when a shadowTexture is supplied, and that
             // texture then fills _FalloffTex.
-            Material material = (this.shadowTexture != null) ? this.Material_1 : this.Material_2;
+            Material material = (this.shadowTexture != null) ? this.FalloffProjectorMaterial : this.ProjectorMaterial;
             material.shader.hideFlags = HideFlags.HideAndDontSave;
             material.hideFlags = HideFlags.HideAndDontSave;
             material.SetTexture("_ShadowTex", this.shadowMap);
@@ -283,35 +283,35 @@ public class CreateShadow : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        Vector3 vector;
-        Vector3 vector2;
-        if (this.shadowActive && this.GetAllRendereBounds(out vector, out vector2))
+        Vector3 center;
+        Vector3 halfSizes;
+        if (this.shadowActive && this.GetAllRendereBounds(out center, out halfSizes))
         {
             // Takes the largest of the three half-sizes so the square view covers the whole box:
             // max (6, 1.8, 3) gives 6.
-            float num = vector2.x;
-            if (vector2.y > num)
+            float halfSize = halfSizes.x;
+            if (halfSizes.y > halfSize)
             {
-                num = vector2.y;
+                halfSize = halfSizes.y;
             }
-            if (vector2.z > num)
+            if (halfSizes.z > halfSize)
             {
-                num = vector2.z;
+                halfSize = halfSizes.z;
             }
-            this.projectorTransform.position = vector;
+            this.projectorTransform.position = center;
             if (this.areaB != null)
             {
                 this.projectorTransform.rotation = this.areaB.rotation;
             }
-            this.shadowCamera.orthographicSize = num;
-            // The camera sits at the box centre, so clipping from -num to +num captures the whole
-            // box.
-            this.shadowCamera.nearClipPlane = -num;
-            this.shadowCamera.farClipPlane = num;
-            this.shadowProjector.orthographicSize = num;
-            // With num 6 and areaSiez 10, the projector clips from -1.08 to 8.92 along its view
+            this.shadowCamera.orthographicSize = halfSize;
+            // The camera sits at the box centre, so clipping from -halfSize to +halfSize captures the
+            // whole box.
+            this.shadowCamera.nearClipPlane = -halfSize;
+            this.shadowCamera.farClipPlane = halfSize;
+            this.shadowProjector.orthographicSize = halfSize;
+            // With halfSize 6 and areaSiez 10, the projector clips from -1.08 to 8.92 along its view
             // direction.
-            this.shadowProjector.nearClipPlane = -num * 0.18f;
+            this.shadowProjector.nearClipPlane = -halfSize * 0.18f;
             this.shadowProjector.farClipPlane = this.shadowProjector.nearClipPlane + this.areaSiez;
         }
     }
@@ -397,7 +397,7 @@ public class CreateShadow : MonoBehaviour
     /// Builds the flat-colour material on first use and caches it; only its shader is used, as the
     /// camera's replacement shader.
     /// </summary>
-    private Material Material_0
+    private Material ShadowMaterial
     {
         get
         {
@@ -414,7 +414,7 @@ public class CreateShadow : MonoBehaviour
     /// <summary>
     /// Projector material with falloff, built on first use and cached.
     /// </summary>
-    private Material Material_1
+    private Material FalloffProjectorMaterial
     {
         get
         {
@@ -431,7 +431,7 @@ public class CreateShadow : MonoBehaviour
     /// <summary>
     /// Projector material without falloff, built on first use and cached.
     /// </summary>
-    private Material Material_2
+    private Material ProjectorMaterial
     {
         get
         {
