@@ -223,8 +223,8 @@ public class TrainPathFinder : MonoBehaviour
 			case TrackItemType.trackchange:
 			{
 				pathFinderCoroutine = StartCoroutine(FindPath(dest, new PathType(path), current_node.adjacent_track_items[(int)direction], direction));
-				int num = ((!(current_node.gameObject.name == "CP000")) ? 1 : 0);
-				if (direction != current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[num])
+				int end = current_node.gameObject.name == "CP000" ? 0 : 1;
+				if (direction != current_node.transform.parent.GetComponent<ConnectingTrack>().directionCompatible[end])
 				{
 					break;
 				}
@@ -232,8 +232,8 @@ public class TrainPathFinder : MonoBehaviour
 				{
 					direction = ((direction == Direction.forward) ? Direction.backward : Direction.forward);
 				}
-				num = ((num == 0) ? 1 : 0);
-				current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[num];
+				end = end == 0 ? 1 : 0;
+				current_node = current_node.transform.parent.GetComponent<ConnectingTrack>().connectedTrackItems[end];
 				pathFinder_threads++;
 				pathFinderCoroutine = StartCoroutine(FindPath(dest, new PathType(path), current_node, direction));
 				break;
@@ -277,36 +277,36 @@ public class TrainPathFinder : MonoBehaviour
 		{
 			if (selected_path != null && selected_path.path.Count > 0)
 			{
-				float num = 0f;
-				CurvySpline curvySpline = trainController.current_track;
-				float val = trainController.current_position;
+				float distance = 0f;
+				CurvySpline track = trainController.current_track;
+				float position = trainController.current_position;
 				int i = 0;
 				if (trainController.is_connecting_spline)
 				{
-					num = ((trainController.direction != Direction.forward) ? Mathf.Abs(curvySpline.Length - trainController.current_position) : trainController.current_position);
-					curvySpline = selected_path.path[0].connected_track;
-					val = selected_path.path[0].track_position;
+					distance = ((trainController.direction != Direction.forward) ? Mathf.Abs(track.Length - trainController.current_position) : trainController.current_position);
+					track = selected_path.path[0].connected_track;
+					position = selected_path.path[0].track_position;
 					i = 1;
 				}
 				else
 				{
-					curvySpline = trainController.current_track;
+					track = trainController.current_track;
 				}
 				for (; i < selected_path.path.Count; i++)
 				{
-					if (selected_path.path[i].connected_track == curvySpline)
+					if (selected_path.path[i].connected_track == track)
 					{
-						num += Mathf.Abs(val - selected_path.path[i].track_position);
+						distance += Mathf.Abs(position - selected_path.path[i].track_position);
 					}
 					else
 					{
-						num += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
-						curvySpline = selected_path.path[i].connected_track;
+						distance += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
+						track = selected_path.path[i].connected_track;
 					}
-					val = selected_path.path[i].track_position;
+					position = selected_path.path[i].track_position;
 					if (selected_path.path[i].trackItemType == TrackItemType.Signal)
 					{
-						return num;
+						return distance;
 					}
 				}
 			}
@@ -322,36 +322,36 @@ public class TrainPathFinder : MonoBehaviour
 	{
 		if (selected_path != null && selected_path.path.Count > 0)
 		{
-			float num = 0f;
-			CurvySpline curvySpline = trainController.current_track;
-			float val = trainController.current_position;
+			float distance = 0f;
+			CurvySpline track = trainController.current_track;
+			float position = trainController.current_position;
 			int i = 0;
 			if (trainController.is_connecting_spline)
 			{
-				num = ((trainController.direction != Direction.forward) ? Mathf.Abs(curvySpline.Length - trainController.current_position) : trainController.current_position);
-				curvySpline = selected_path.path[0].connected_track;
-				val = selected_path.path[0].track_position;
+				distance = ((trainController.direction != Direction.forward) ? Mathf.Abs(track.Length - trainController.current_position) : trainController.current_position);
+				track = selected_path.path[0].connected_track;
+				position = selected_path.path[0].track_position;
 				i = 1;
 			}
 			else
 			{
-				curvySpline = trainController.current_track;
+				track = trainController.current_track;
 			}
 			for (; i < selected_path.path.Count; i++)
 			{
-				if (selected_path.path[i].connected_track == curvySpline)
+				if (selected_path.path[i].connected_track == track)
 				{
-					num += Mathf.Abs(val - selected_path.path[i].track_position);
+					distance += Mathf.Abs(position - selected_path.path[i].track_position);
 				}
 				else
 				{
-					num += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
-					curvySpline = selected_path.path[i].connected_track;
+					distance += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
+					track = selected_path.path[i].connected_track;
 				}
-				val = selected_path.path[i].track_position;
+				position = selected_path.path[i].track_position;
 				if (selected_path.path[i].trackItemType == TrackItemType.speedlimit)
 				{
-					return num;
+					return distance;
 				}
 			}
 		}
@@ -364,42 +364,42 @@ public class TrainPathFinder : MonoBehaviour
 		{
 			return 0f;
 		}
-		float num = 0f;
-		CurvySpline curvySpline = trainController.current_track;
-		float val = trainController.current_position;
+		float distance = 0f;
+		CurvySpline track = trainController.current_track;
+		float position = trainController.current_position;
 		int i = 0;
 		if (trainController.is_connecting_spline)
 		{
-			num = ((trainController.direction != Direction.forward) ? Mathf.Abs(curvySpline.Length - trainController.current_position) : trainController.current_position);
-			curvySpline = selected_path.path[0].connected_track;
-			val = selected_path.path[0].track_position;
+			distance = ((trainController.direction != Direction.forward) ? Mathf.Abs(track.Length - trainController.current_position) : trainController.current_position);
+			track = selected_path.path[0].connected_track;
+			position = selected_path.path[0].track_position;
 			i = 1;
 		}
 		else
 		{
-			curvySpline = trainController.current_track;
+			track = trainController.current_track;
 		}
 		for (; i < selected_path.path.Count; i++)
 		{
-			if (selected_path.path[i].connected_track == curvySpline)
+			if (selected_path.path[i].connected_track == track)
 			{
-				num += Mathf.Abs(val - selected_path.path[i].track_position);
+				distance += Mathf.Abs(position - selected_path.path[i].track_position);
 			}
 			else
 			{
 				try
 				{
-					num += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
+					distance += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
 				}
 				catch (Exception ex)
 				{
 					Debug.Log(ex.StackTrace);
 				}
-				curvySpline = selected_path.path[i].connected_track;
+				track = selected_path.path[i].connected_track;
 			}
-			val = selected_path.path[i].track_position;
+			position = selected_path.path[i].track_position;
 		}
-		return num;
+		return distance;
 	}
 
 	public float getDistanceToTrackChangeItem()
@@ -430,41 +430,41 @@ public class TrainPathFinder : MonoBehaviour
 		{
 			if (selected_path != null && selected_path.path.Count > 0)
 			{
-				float num = 0f;
-				CurvySpline curvySpline = trainController.current_track;
-				float val = trainController.current_position;
+				float distance = 0f;
+				CurvySpline track = trainController.current_track;
+				float position = trainController.current_position;
 				int i = 0;
 				if (trainController.is_connecting_spline)
 				{
-					num = ((trainController.direction == Direction.forward) ? Mathf.Abs(curvySpline.Length - trainController.current_position) : trainController.current_position);
+					distance = ((trainController.direction == Direction.forward) ? Mathf.Abs(track.Length - trainController.current_position) : trainController.current_position);
 					for (; i < selected_path.path.Count && selected_path.directions[i].isCrossed; i++)
 					{
 					}
-					curvySpline = selected_path.path[i].connected_track;
-					val = selected_path.path[i].track_position;
+					track = selected_path.path[i].connected_track;
+					position = selected_path.path[i].track_position;
 				}
 				else
 				{
 					for (; i < selected_path.path.Count && selected_path.directions[i].isCrossed; i++)
 					{
 					}
-					curvySpline = trainController.current_track;
+					track = trainController.current_track;
 				}
 				for (; i < selected_path.path.Count; i++)
 				{
-					if (selected_path.path[i].connected_track == curvySpline)
+					if (selected_path.path[i].connected_track == track)
 					{
-						num += Mathf.Abs(val - selected_path.path[i].track_position);
+						distance += Mathf.Abs(position - selected_path.path[i].track_position);
 					}
 					else
 					{
-						num += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
-						curvySpline = selected_path.path[i].connected_track;
+						distance += selected_path.path[i].transform.parent.gameObject.GetComponent<CurvySpline>().Length;
+						track = selected_path.path[i].connected_track;
 					}
-					val = selected_path.path[i].track_position;
+					position = selected_path.path[i].track_position;
 					if (selected_path.path[i] == _item)
 					{
-						return num;
+						return distance;
 					}
 				}
 			}
@@ -493,18 +493,18 @@ public class TrainPathFinder : MonoBehaviour
 
 	private TrackItem getNextItem(TrackItem from)
 	{
-		bool flag = false;
+		bool found = false;
 		if (selected_path.path != null)
 		{
 			for (int i = 0; i < selected_path.path.Count; i++)
 			{
-				if (flag)
+				if (found)
 				{
 					return selected_path.path[i];
 				}
 				if (selected_path.path[i] == from)
 				{
-					flag = true;
+					found = true;
 				}
 			}
 		}
@@ -525,9 +525,8 @@ public class TrainPathFinder : MonoBehaviour
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				_ = ex;
 			}
 		}
 		return null;
@@ -547,9 +546,8 @@ public class TrainPathFinder : MonoBehaviour
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				_ = ex;
 			}
 		}
 		return null;
@@ -563,9 +561,8 @@ public class TrainPathFinder : MonoBehaviour
 			{
 				return selected_path.path[selected_path.path.Count - 1];
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				_ = ex;
 			}
 		}
 		return null;
@@ -666,8 +663,8 @@ public class TrainPathFinder : MonoBehaviour
 
 	public void refreshPath()
 	{
-		List<SignalController> list = new List<SignalController>();
-		bool flag = false;
+		List<SignalController> signals = new List<SignalController>();
+		bool allGreen = false;
 		if (trainController.isLog)
 		{
 			Debug.Log("Refresh Called");
@@ -714,7 +711,7 @@ public class TrainPathFinder : MonoBehaviour
 								Debug.Log(base.name + "-Refresh : tried to clear path while running");
 							}
 						}
-						if (list.Count <= 2)
+						if (signals.Count <= 2)
 						{
 							train_state = PathFinderState.train_stop;
 						}
@@ -735,7 +732,7 @@ public class TrainPathFinder : MonoBehaviour
 					}
 					if (selected_path.path[i].trackItemType == TrackItemType.Signal)
 					{
-						list.Add(selected_path.path[i].GetComponent<SignalController>());
+						signals.Add(selected_path.path[i].GetComponent<SignalController>());
 					}
 				}
 				else if (selected_path.path[i].trackItemType == TrackItemType.trackchange && selected_path.path[i].getSubscribedNumber() > 0 && selected_path.path[i].getSubscribedItem(0) != GetComponent<TrackItem>() && !selected_path.path[i].transform.parent.GetComponent<ConnectingTrack>().compareWithFirstElement(GetComponent<TrackItem>(), selected_path.path[i]))
@@ -753,23 +750,23 @@ public class TrainPathFinder : MonoBehaviour
 					{
 						Debug.Log(trainController.name + "- Refresh: Full Free/all green");
 					}
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < signals.Count; j++)
 					{
-						list[j].changeSignalState(SignalState.Green, base.name + ":" + list[j].name);
+						signals[j].changeSignalState(SignalState.Green, base.name + ":" + signals[j].name);
 					}
 					dependantTrain = null;
-					flag = true;
+					allGreen = true;
 				}
 			}
-			if (!flag)
+			if (!allGreen)
 			{
-				if (list.Count > 0)
+				if (signals.Count > 0)
 				{
-					for (int k = 0; k < list.Count; k++)
+					for (int k = 0; k < signals.Count; k++)
 					{
-						if (k < list.Count - 1)
+						if (k < signals.Count - 1)
 						{
-							list[k].changeSignalState(SignalState.Green, base.name);
+							signals[k].changeSignalState(SignalState.Green, base.name);
 						}
 					}
 				}
@@ -868,9 +865,8 @@ public class TrainPathFinder : MonoBehaviour
 								j = paths[i].path.Count;
 							}
 						}
-						catch (Exception ex)
+						catch (Exception)
 						{
-							_ = ex;
 						}
 						try
 						{
@@ -884,9 +880,8 @@ public class TrainPathFinder : MonoBehaviour
 								j = paths[i].path.Count;
 							}
 						}
-						catch (Exception ex2)
+						catch (Exception)
 						{
-							_ = ex2;
 						}
 					}
 					break;
@@ -909,49 +904,49 @@ public class TrainPathFinder : MonoBehaviour
 				}
 			}
 		}
-		for (int m = 0; m < path_info.Count; m++)
+		for (int i = 0; i < path_info.Count; i++)
 		{
-			if (path_info[m].path_state == PathSelectState.free)
+			if (path_info[i].path_state == PathSelectState.free)
 			{
 				dependantTrain = null;
-				return paths[m];
+				return paths[i];
 			}
 		}
-		int num = -1;
-		int num2 = 100;
-		for (int n = 0; n < paths.Count; n++)
+		int fewest_path = -1;
+		int fewest_trains = 100;
+		for (int i = 0; i < paths.Count; i++)
 		{
-			if (path_info[n].path_state == PathSelectState.subscription)
+			if (path_info[i].path_state == PathSelectState.subscription)
 			{
-				path_info[n].makeDisticnt();
-				if (num2 > path_info[n].trains.Count)
+				path_info[i].makeDisticnt();
+				if (fewest_trains > path_info[i].trains.Count)
 				{
-					num2 = path_info[n].trains.Count;
-					num = n;
+					fewest_trains = path_info[i].trains.Count;
+					fewest_path = i;
 				}
 			}
 		}
-		if (!trainController.isPlayer && num2 > 2)
+		if (!trainController.isPlayer && fewest_trains > 2)
 		{
 			return null;
 		}
-		if (num != -1)
+		if (fewest_path != -1)
 		{
 			if (trainController.isPlayer)
 			{
-				Debug.Log("seelcted path: " + num + "subscription");
+				Debug.Log("seelcted path: " + fewest_path + "subscription");
 			}
-			return paths[num];
+			return paths[fewest_path];
 		}
-		for (int num3 = 0; num3 < paths.Count; num3++)
+		for (int i = 0; i < paths.Count; i++)
 		{
-			if (path_info[num3].path_state == PathSelectState.train)
+			if (path_info[i].path_state == PathSelectState.train)
 			{
 				if (trainController.isPlayer)
 				{
-					Debug.Log("seelcted path: " + num3 + "train between");
+					Debug.Log("seelcted path: " + i + "train between");
 				}
-				return paths[num3];
+				return paths[i];
 			}
 		}
 		return null;
