@@ -355,7 +355,7 @@ public class Game : MonoBehaviour
 			if (trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().coachType == TrainLength.CoachType.passenger)
 			{
 				engine_val = trainSpawner.indian_train_engines[trainId].GetComponent<TrainLength>().length;
-				dist_value = (float)(compartment_count + 1) * trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().length;
+				dist_value = (compartment_count + 1) * trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().length;
 				// Example: an engine of length 20 with 4 cars of length 10 gives dist_value 50 and
 				// total_val 80 - 70 = 10.
 				total_val = 80f - (engine_val + dist_value);
@@ -363,7 +363,7 @@ public class Game : MonoBehaviour
 			else if (trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().coachType == TrainLength.CoachType.goods)
 			{
 				engine_val = trainSpawner.indian_train_engines[trainId].GetComponent<TrainLength>().length;
-				dist_value = (float)(compartment_count + 1) * trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().length;
+				dist_value = (compartment_count + 1) * trainSpawner.indian_train_compart[compartmentIds[0]].GetComponent<TrainLength>().length;
 				total_val = 80f - (engine_val + dist_value);
 			}
 		}
@@ -406,7 +406,7 @@ public class Game : MonoBehaviour
 		{
 			yield return null;
 		}
-		messagingSystem.PathFound(ss: true);
+		messagingSystem.PathFound(true);
 		// The player's target is the last item on the chosen path.
 		target_station = player.GetComponent<TrainController>().pathFinder.selected_path.path[player.GetComponent<TrainController>().pathFinder.selected_path.path.Count - 1];
 		yield return null;
@@ -433,11 +433,11 @@ public class Game : MonoBehaviour
 		{
 			if (GameObject.Find("PeopleManager") != null)
 			{
-				GameObject.Find("PeopleManager").SetActive(value: false);
+				GameObject.Find("PeopleManager").SetActive(false);
 			}
 			if (GameObject.Find("PeopleSample") != null)
 			{
-				GameObject.Find("PeopleSample").SetActive(value: false);
+				GameObject.Find("PeopleSample").SetActive(false);
 			}
 		}
 		else if (GameObject.Find("PeopleManager") != null)

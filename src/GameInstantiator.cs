@@ -36,12 +36,12 @@ public class Gameinstantiator : MonoBehaviour
 		tierDataObject.AddComponent<TierData>();
 		Game.tierData = tierDataObject.GetComponent<TierData>();
 		Game.trackSetData = GameObject.Find("TrackSet").GetComponent<TrackSetData>();
-		Game.trackSet = GameObject.Find("TrackSet").gameObject.GetComponent<TrackSet>();
+		Game.trackSet = GameObject.Find("TrackSet").GetComponent<TrackSet>();
 		// When advanced0 is 0 the medium terrain is hidden, and when it is 2 every high-detail
 		// terrain is added, one per frame. Any other value leaves the scene terrain unchanged.
 		if (PlayerPrefs.GetInt("advanced0") == 0)
 		{
-			medium_terrain.gameObject.SetActive(value: false);
+			medium_terrain.SetActive(false);
 		}
 		if (PlayerPrefs.GetInt("advanced0") == 2)
 		{
@@ -54,8 +54,8 @@ public class Gameinstantiator : MonoBehaviour
 		GameObject[] staticObjects = GameObject.FindGameObjectsWithTag("static");
 		for (int i = 0; i < staticObjects.Length; i++)
 		{
-			staticObjects[i].gameObject.isStatic = true;
-			StaticBatchingUtility.Combine(staticObjects[i].gameObject);
+			staticObjects[i].isStatic = true;
+			StaticBatchingUtility.Combine(staticObjects[i]);
 			yield return null;
 		}
 		GameObject inputControllerObject = UnityEngine.Object.Instantiate(Resources.Load("InputController")) as GameObject;
@@ -83,11 +83,10 @@ public class Gameinstantiator : MonoBehaviour
 		GameObject gameScript = UnityEngine.Object.Instantiate(Resources.Load("GameScript")) as GameObject;
 		gameScript.transform.parent = Game.GameScene.transform;
 		yield return null;
-		GameObject tempCrashManager = GameObject.Find("CrashManager");
-		Game.crashManager = tempCrashManager.GetComponent<CrashManager>();
-		GameObject tempWeatherInitialiser = UnityEngine.Object.Instantiate(Resources.Load("Asset" + Menu.level + "/WeatherInitialiser")) as GameObject;
-		tempWeatherInitialiser.transform.parent = Game.GameScene.transform;
-		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
+		Game.crashManager = GameObject.Find("CrashManager").GetComponent<CrashManager>();
+		GameObject weatherInitialiserObject = UnityEngine.Object.Instantiate(Resources.Load("Asset" + Menu.level + "/WeatherInitialiser")) as GameObject;
+		weatherInitialiserObject.transform.parent = Game.GameScene.transform;
+		Game.weatherInitialiser = weatherInitialiserObject.GetComponent<WeatherInitialiser>();
 		GameObject uiSoundObject = UnityEngine.Object.Instantiate(Resources.Load("Asset" + Menu.level + "/UISoundObject")) as GameObject;
 		// The UI sound object and the main camera stay at the scene root, unlike the sky.
 		GameObject mainCamera = UnityEngine.Object.Instantiate(Resources.Load("Asset" + Menu.level + "/Main Camera")) as GameObject;

@@ -42,16 +42,16 @@ public class MessagingSystem : MonoBehaviour
 		PathFound(false);
 	}
 
-	public void PathFound(bool ss)
+	public void PathFound(bool found)
 	{
 		// The track-change readout keeps its own state inside panel 1, so the panel can be toggled
 		// here. The signal panel is left alone: PlayerTrainManager keeps it by range, with or
 		// without a route.
-		text_parent[(int)AlertType.upcoming_trackchange].SetActive(ss);
-		text_parent[(int)AlertType.speedlimit].SetActive(ss);
-		text_parent[(int)AlertType.next_station].SetActive(ss);
-		text_parent[(int)AlertType.upcoming_speedlimit_number].SetActive(ss);
-		if (ss)
+		text_parent[(int)AlertType.upcoming_trackchange].SetActive(found);
+		text_parent[(int)AlertType.speedlimit].SetActive(found);
+		text_parent[(int)AlertType.next_station].SetActive(found);
+		text_parent[(int)AlertType.upcoming_speedlimit_number].SetActive(found);
+		if (found)
 		{
 			// SpeedLimitLabelFlash hides the label, instead of flashing it, while the waiting view
 			// is open.
