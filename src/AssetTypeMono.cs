@@ -28,8 +28,6 @@ public class AssetTypeMono : MonoBehaviour
 
     public AssetType getValue()
     {
-        AssetType at = new AssetType() { link = link, version = version, changes = changes, label = label };
-
-        return at;
+        return new AssetType() { link = link, version = version, changes = changes, label = label };
     }
 }

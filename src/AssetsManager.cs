@@ -220,8 +220,7 @@ public class AssetsManager : MonoBehaviour
     void Start () 
     {
         syncLocalXML(false);
-        AssetType[] data = AssetsManager.Deserialize<AssetType[]>(localXML);
-        this.current_asset_bundles = data;
+        this.current_asset_bundles = AssetsManager.Deserialize<AssetType[]>(localXML);
         Initialize();
     }
     public void syncLocalXML(bool store = false)

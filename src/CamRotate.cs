@@ -63,7 +63,6 @@ public class CamRotate : MonoBehaviour {
 				// The yaw floor follows the campos0 anchor. For example, an anchor yaw of 10 gives
 				// a floor of -5, while the ceiling stays at the value CameraControls set.
 				xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild (0).gameObject.transform.FindChild ("campos0").transform.localEulerAngles.y - 15;
-				xMinLimit = Game.inputController.cameracontrols.train_player.transform.GetChild (0).gameObject.transform.FindChild ("campos0").transform.localEulerAngles.y - 15;
 			x = ClampAngle (x, xMinLimit, xMaxLimit);
 			y = ClampAngle (y, yMinLimit, yMaxLimit);
 		}

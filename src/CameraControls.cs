@@ -254,7 +254,7 @@ public class CameraControls : MonoBehaviour
 		stormChild = new GameObject[2];
 		// Everything below depends on an active object named "player" whose parent is the train
 		// root.
-		train_player = GameObject.Find ("player").gameObject.transform.parent.gameObject;
+		train_player = GameObject.Find ("player").transform.parent.gameObject;
 		player_engine = GameObject.Find ("player");
 			
 		cabinLight = train_player.transform.GetChild(0).gameObject.transform.FindChild("cabinlight").gameObject;
@@ -281,8 +281,8 @@ public class CameraControls : MonoBehaviour
 		headLight.SetActive(false);
 		cabinLight.SetActive(false);
 		totalCams = 10;
-		CamposObjects = new GameObject[(int)totalCams];
-		isCameraEnabled = new bool[(int)totalCams];
+		CamposObjects = new GameObject[totalCams];
+		isCameraEnabled = new bool[totalCams];
 		
 		// Fills isCameraEnabled from the camera0 to camera8 PlayerPrefs keys (1 means enabled).
 		// Each pass also turns on slot 9, or, if slot 8 is set, turns on 8 or 9 at random, because
@@ -295,11 +295,11 @@ public class CameraControls : MonoBehaviour
 			}
 			
 			
-			if (isCameraEnabled [(int)totalCams - 2]) {
-				isCameraEnabled [Random.Range ((int)totalCams - 2, (int)totalCams)] = true;
+			if (isCameraEnabled [totalCams - 2]) {
+				isCameraEnabled [Random.Range (totalCams - 2, totalCams)] = true;
 			
 			} else {
-				isCameraEnabled [(int)totalCams - 1] = true;
+				isCameraEnabled [totalCams - 1] = true;
 				
 			}
 		}
@@ -435,7 +435,7 @@ public class CameraControls : MonoBehaviour
 
 
 		camnum = 9;
-		train_player = GameObject.Find ("player").gameObject.transform.parent.gameObject;
+		train_player = GameObject.Find ("player").transform.parent.gameObject;
 		mainCamera = Camera.main;
 		mainCamera.GetComponent<SmoothFollow> ().enabled = false;
 		mainCamera.GetComponent<SmoothLookAt> ().enabled = false;

@@ -199,7 +199,7 @@ public class MainMenu : MonoBehaviour
 	}
 	public void ratePopYes(){
 		rateMenu.SetActive(false);
-		Application.OpenURL (AdScript.rateIt [AdScript.game]); ;
+		Application.OpenURL (AdScript.rateIt [AdScript.game]);
 	}
 	public void ratePopNo(){
 		rateMenu.SetActive (false);

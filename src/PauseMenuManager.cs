@@ -77,8 +77,7 @@ public class PauseMenuManager:MonoBehaviour{
 	public void MyUpdate(){
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            bool b = !is_pause;
-            PauseBtn(b);
+            PauseBtn(!is_pause);
         }
     }
 

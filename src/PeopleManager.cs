@@ -95,11 +95,10 @@ public class PeopleManager : MonoBehaviour {
 		
 		if (HumanMovement.possibleTargets.Count > 0) {
 			for (int i = 0; i < totalPeople; i++){
-				while ( type[i] != 4 && HumanMovement.possibleTargets.Count > 0 && selectedPPL[i].GetComponent<HumanMovement>() != null) {
+				if ( type[i] != 4 && HumanMovement.possibleTargets.Count > 0 && selectedPPL[i].GetComponent<HumanMovement>() != null) {
 					selectedPPL[i].GetComponent<HumanMovement>().animator.SetInteger("animint", 0);
 					selectedPPL[i].GetComponent<HumanMovement>().playingAnim = "idle";
 					Destroy(selectedPPL[i].GetComponent<HumanMovement>(), 0.3f);
-					break;
 				}
 			}
 		}
@@ -235,8 +234,7 @@ public class PeopleManager : MonoBehaviour {
 			selectedPPL = new GameObject[totalPeople];
 			type = new int[totalPeople];
 			
-			int[] assignedpeople = new int[totalPeople];
-			assignedpeople = assignRandomPos(totalPeople, peopleSamples.Length);
+			int[] assignedpeople = assignRandomPos(totalPeople, peopleSamples.Length);
 			
 			for (int i = 0; i<totalPeople; i++){
 				selectedPPL[i] = peopleSamples[assignedpeople[i]];	

@@ -370,8 +370,7 @@ public class PlayerTrainManager : MonoBehaviour
 
 	IEnumerator pathFoundEventFiredCoroutine ()
 	{
-		TrackItem last_target_station = null;
-		last_target_station = Game.target_station;
+		TrackItem last_target_station = Game.target_station;
 		
 		Game.target_station = trainController.pathFinder.selected_path.path [trainController.pathFinder.selected_path.path.Count - 1];
 		
@@ -632,7 +631,7 @@ public class PlayerTrainManager : MonoBehaviour
 	{
 		if (trainController.is_item_exist [(int)TrackItemType.speedlimit]) {
 			TrackItem item = trainController.track_item [(int)TrackItemType.speedlimit];
-			if (Mathf.Abs (Mathf.Abs (item.track_position - trainController.current_position)) < train_length) {
+			if (Mathf.Abs (item.track_position - trainController.current_position) < train_length) {
 				if (trainController.direction == Direction.forward) {
 					if (item.GetComponent<SpeedLimitController> ().speedlimit [0] == -10) {
 						BufferCrash ();
@@ -868,7 +867,7 @@ public class PlayerTrainManager : MonoBehaviour
 			StartCoroutine (OverspeedingCheckRoutine ());
 		
 			RetakingTrainPosition (gameObject.GetComponent<TrackItem> ());
-			powerCalculator = transform.transform.GetChild (0).GetComponent<EnginePowerCalculation> ();
+			powerCalculator = transform.GetChild (0).GetComponent<EnginePowerCalculation> ();
 			messageSystem = GameObject.Find ("MessageMenu").GetComponent<MessageSystem> ();
 			messageSystem.init ();
 
@@ -1143,12 +1142,11 @@ public class PlayerTrainManager : MonoBehaviour
 	#endregion
 	public float simpleAccelation (float speed_dt)
 	{
-		float temp = 0;
 		speed_dt = speed_dt / Time.deltaTime;
 		if (Game.inputController.accbrakecontrols.accCounterTranslation <= 0.01f) {
 			return 1f;
 		} else if (speed_dt >= 0.1f) {
-			return temp;
+			return 0f;
 		} else {
 			speed_dt = (-speed_dt) + 0.1f;
 			if (speed_dt > 2.2f) {

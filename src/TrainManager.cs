@@ -112,14 +112,11 @@ public class TrainManager : MonoBehaviour
         GameObject OutviewLight = IndianEngine.transform.FindChild("outviewlight").gameObject;
         GameObject UltralightBeam = IndianEngine.transform.FindChild("UltralightBeam").gameObject;
 
-        Vector3 temppos1 = OutviewLight.transform.localPosition;
-        Vector3 temppos2 = HeadLight.transform.localPosition;
-        HeadLight.transform.localPosition = temppos2;
-        CabinLight.gameObject.SetActive(false);
+        CabinLight.SetActive(false);
         if (Game.gameData.time != 4)
         {
-            UltralightBeam.gameObject.SetActive(false);
-            HeadLight.gameObject.SetActive(false);
+            UltralightBeam.SetActive(false);
+            HeadLight.SetActive(false);
         }
         IndianEngine.GetComponent<TrainLength>().wheel_pos1 = IndianEngine.GetComponent<TrainLength>().length * 0.1f;
         IndianEngine.GetComponent<TrainLength>().wheel_pos2 = IndianEngine.GetComponent<TrainLength>().length * 0.9f;
