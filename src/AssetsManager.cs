@@ -118,8 +118,8 @@ public class AssetsManager : MonoBehaviour
         AssetBundle bundle = req.assetBundle;
         assetBundle = bundle;
         status += "\nloaded from web";
-        AssetBundleRequest bundle1 = bundle.LoadAsync(asset_bundles_temp[i].label, typeof(GameObject));
-        yield return bundle1;
+        AssetBundleRequest request = bundle.LoadAsync(asset_bundles_temp[i].label, typeof(GameObject));
+        yield return request;
 
         if (!SaveDownloadedAsset(req, asset_bundles_temp[i].label))
         {
@@ -136,7 +136,7 @@ public class AssetsManager : MonoBehaviour
         flag = true;
         if (downloadResultEvent != null)
         {
-            result.asset = (GameObject)bundle1.asset;
+            result.asset = (GameObject)request.asset;
             result.success = true;
             downloadResultEvent.Invoke(result);
         }
@@ -165,12 +165,12 @@ public class AssetsManager : MonoBehaviour
 
         AssetBundle bundle = req.assetBundle;
 
-        AssetBundleRequest bundle1 = bundle.LoadAsync(asset_bundles_temp[index].label, typeof(GameObject));
-        yield return bundle1;
+        AssetBundleRequest request = bundle.LoadAsync(asset_bundles_temp[index].label, typeof(GameObject));
+        yield return request;
 
         if (downloadResultEvent != null)
         {
-            result.asset = (GameObject)bundle1.asset;
+            result.asset = (GameObject)request.asset;
             result.success = true;
             downloadResultEvent.Invoke(result);
         }

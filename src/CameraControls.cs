@@ -212,15 +212,15 @@ public class CameraControls : MonoBehaviour
 						mainCamera.GetComponent<MouseOrbit> ().xMaxLimit = 360;
 						break;
 		case 7:
-					int num=PlayerTrainManager.middle_compartment;
+					int middle=PlayerTrainManager.middle_compartment;
 					mainCamera.GetComponent<SmoothFollow> ().enabled = true;
 					// Cars are reached at child index middle_compartment*2. For example, a value
 					// of 2 gives child 4.
-					mainCamera.GetComponent<SmoothFollow> ().target = train_player.transform.GetChild(num*2).transform.FindChild("campos"+ camnumber).gameObject.transform;
+					mainCamera.GetComponent<SmoothFollow> ().target = train_player.transform.GetChild(middle*2).transform.FindChild("campos"+ camnumber).gameObject.transform;
 					// The anchor is reset each time to sit at its car's origin facing backward.
 					// With height 50 this gives a high overhead view.
-					train_player.transform.GetChild(num*2).transform.FindChild("campos" + camnumber).gameObject.transform.localPosition = Vector3.zero;
-					train_player.transform.GetChild(num*2).transform.FindChild("campos" + camnumber).gameObject.transform.localEulerAngles = new Vector3(0, 180, 0);
+					train_player.transform.GetChild(middle*2).transform.FindChild("campos" + camnumber).gameObject.transform.localPosition = Vector3.zero;
+					train_player.transform.GetChild(middle*2).transform.FindChild("campos" + camnumber).gameObject.transform.localEulerAngles = new Vector3(0, 180, 0);
 					mainCamera.GetComponent<SmoothFollow> ().distance = 1;
 					
 					mainCamera.GetComponent<SmoothFollow> ().height = 50;

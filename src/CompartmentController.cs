@@ -109,13 +109,13 @@ public class CompartmentController : MonoBehaviour
 				for (int t = 0; t < GameController.trackManager.tracks.Count; t++) {
 						if((current_track == GameController.trackManager.tracks[t].track)){
 						for (int ti = 0; ti < GameController.trackManager.tracks[t].track_items.Count; ti++) {
-							bool flag;
+							bool ahead;
 							if (direction == Direction.forward) {
-									flag = current_position < GameController.trackManager.tracks[t].track_items [ti].track_position;
+									ahead = current_position < GameController.trackManager.tracks[t].track_items [ti].track_position;
 								} else {
-									flag = current_position > GameController.trackManager.tracks[t].track_items [ti].track_position;
+									ahead = current_position > GameController.trackManager.tracks[t].track_items [ti].track_position;
 								}
-							if (flag && ((GameController.trackManager.tracks[t].track_items [ti].trackItemType != TrackItemType.Train && GameController.trackManager.tracks[t].track_items [ti].trackItemType != TrackItemType.Compartment))) {
+							if (ahead && ((GameController.trackManager.tracks[t].track_items [ti].trackItemType != TrackItemType.Train && GameController.trackManager.tracks[t].track_items [ti].trackItemType != TrackItemType.Compartment))) {
 									if (isTrackItemExists) {
 										if (direction == Direction.forward) {
 											if (GameController.trackManager.tracks[t].track_items[ti].track_position < this.nextTrackItem.track_position) {

@@ -51,12 +51,12 @@ public class ConnectingTrack : MonoBehaviour
 		{
 				spline = this.GetComponent<CurvySpline> ();
 
-				GameObject[] ccc = new GameObject[this.gameObject.GetComponentsInChildren<Transform> ().Length - 1];
-				for (int i = 0; i < ccc.Length; i++) {
-						ccc [i] = this.gameObject.transform.FindChild ("CP" + string.Format ("{0:000}", i)).gameObject;
+				GameObject[] controlPoints = new GameObject[this.gameObject.GetComponentsInChildren<Transform> ().Length - 1];
+				for (int i = 0; i < controlPoints.Length; i++) {
+						controlPoints [i] = this.gameObject.transform.FindChild ("CP" + string.Format ("{0:000}", i)).gameObject;
 				}
-				tracks = new CurvySpline[2]{ (CurvySpline)ccc [0].GetComponent <SplineAlign> ().Spline, (CurvySpline)ccc [ccc.Length - 1].GetComponent <SplineAlign> ().Spline };
-				connectedTrackItems = new TrackItem[2]{ ccc [0].GetComponent <TrackItem> (), ccc [ccc.Length - 1].GetComponent<TrackItem> () };
+				tracks = new CurvySpline[2]{ (CurvySpline)controlPoints [0].GetComponent <SplineAlign> ().Spline, (CurvySpline)controlPoints [controlPoints.Length - 1].GetComponent <SplineAlign> ().Spline };
+				connectedTrackItems = new TrackItem[2]{ controlPoints [0].GetComponent <TrackItem> (), controlPoints [controlPoints.Length - 1].GetComponent<TrackItem> () };
 				if (directionCompatible [0] != directionCompatible [1]) {
 						isSwappedDirection = false;
 				} else {

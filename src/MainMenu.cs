@@ -107,13 +107,13 @@ public class MainMenu : MonoBehaviour
 
 	public void InstantMode(){
 		Game.gameData.tier = 0;
-		int rand = UnityEngine.Random.Range (0, 4);
-		int rand2 = UnityEngine.Random.Range (0, 4);
-		while (rand2 == rand) {
-			rand2 = UnityEngine.Random.Range (0, 4);
+		int from_station = UnityEngine.Random.Range (0, 4);
+		int to_station = UnityEngine.Random.Range (0, 4);
+		while (to_station == from_station) {
+			to_station = UnityEngine.Random.Range (0, 4);
 		}
-		Game.gameData.starting_station = rand;
-		Game.gameData.ending_station = rand2;
+		Game.gameData.starting_station = from_station;
+		Game.gameData.ending_station = to_station;
 		Game.gameData.engine_id = UnityEngine.Random.Range (0,3);
 		Game.gameData.compartment_id = UnityEngine.Random.Range (0,5);
 		Game.gameData.number_of_cars = UnityEngine.Random.Range (4, MenuITS.tierData.max_cars + 1);
@@ -126,22 +126,22 @@ public class MainMenu : MonoBehaviour
 			Game.gameData.weather = UnityEngine.Random.Range (0, MenuITS.uiManager.MenuList [(int)MenuType.quickmode].GetComponent<QuickModeMenu> ().weather_btns.Length);
 		}
 
-		int no_of_stations = Mathf.Abs (rand - rand2);
+		int no_of_stations = Mathf.Abs (from_station - to_station);
 
 		if (Game.gameData.compartment_id == 4 || Game.gameData.compartment_id == 5) {
 			no_of_stations = 1;
 			Game.gameData.number_of_stations = no_of_stations;
 			Game.gameData.stations = new int[2];
-			Game.gameData.stations [0] = rand + 1;
-			Game.gameData.stations [1] = rand2 + 1;
+			Game.gameData.stations [0] = from_station + 1;
+			Game.gameData.stations [1] = to_station + 1;
 		} else {
 			Game.gameData.number_of_stations = no_of_stations;
 			Game.gameData.stations = new int[no_of_stations + 1];
 			for (int i = 1; i <= no_of_stations + 1; i++) {
-				if (Game.gameData.starting_station < rand2) {
-					Game.gameData.stations [i - 1] = rand + i;
+				if (Game.gameData.starting_station < to_station) {
+					Game.gameData.stations [i - 1] = from_station + i;
 				} else {
-					Game.gameData.stations [i - 1] = rand + 2 - i;
+					Game.gameData.stations [i - 1] = from_station + 2 - i;
 				}
 			}
 		}

@@ -433,18 +433,18 @@ public class PlayerTrainManager : MonoBehaviour
 			rounding = 0;
 		}
 
-		int veri = 0;
+		int sign = 0;
 		if (trainController.direction == Direction.forward) {
 			if (!trainController.isReverse) {
-				veri = 1;
+				sign = 1;
 			} else {
-				veri = -1;
+				sign = -1;
 			}
 		} else if (trainController.direction == Direction.backward) {
 			if (!trainController.isReverse) {
-				veri = -1;
+				sign = -1;
 			} else {
-				veri = 1;
+				sign = 1;
 			}
 		}
 
@@ -452,7 +452,7 @@ public class PlayerTrainManager : MonoBehaviour
 			if (rounding < Realigning_pos.Count) {
 				if (player.GetComponent<TrainController> ().connected_items [1] != null) {
 					player.GetComponent<TrainController> ().connected_items [1].gameObject.GetComponent<SplineWalkerDistance> ().Distance = 
-								player.GetComponent<SplineWalkerDistance> ().Distance - Realigning_pos [rounding] * veri;
+								player.GetComponent<SplineWalkerDistance> ().Distance - Realigning_pos [rounding] * sign;
 					player = player.GetComponent<TrainController> ().connected_items [1];
 					rounding++;
 					return ReassigningPosition (player);
@@ -464,7 +464,7 @@ public class PlayerTrainManager : MonoBehaviour
 			if (rounding < Realigning_pos.Count) {
 				if (player.GetComponent<CompartmentController> ().connected_items [1] != null) {
 					player.GetComponent<CompartmentController> ().connected_items [1].gameObject.GetComponent<SplineWalkerDistance> ().Distance = 
-								player.GetComponent<SplineWalkerDistance> ().Distance - Realigning_pos [rounding] * veri;
+								player.GetComponent<SplineWalkerDistance> ().Distance - Realigning_pos [rounding] * sign;
 					player = player.GetComponent<CompartmentController> ().connected_items [1];
 					rounding++;
 					return ReassigningPosition (player);
@@ -804,28 +804,28 @@ public class PlayerTrainManager : MonoBehaviour
 			soundManager.gameObject.transform.localEulerAngles = Vector3.zero;
 			Game.camTargetCount = Game.inputController.pauseMenuManager.no_path_message.GetComponent<Text> ();
 			
-			Transform[] chlidrens = Game.player.transform.parent.GetComponentsInChildren<Transform>();
-			foreach (Transform peoplePos in chlidrens) {
-				if (peoplePos.gameObject.name == "left_door_clockwise") {
-					peoplePos.gameObject.AddComponent<DoorScript> ();
-					peoplePos.gameObject.GetComponent<DoorScript> ().clockwise = true;
-					peoplePos.gameObject.GetComponent<DoorScript> ().right = false;
-					leftdoors.Add (peoplePos.gameObject);
-				} else if (peoplePos.gameObject.name == "left_door_anticlockwise") {
-					peoplePos.gameObject.AddComponent<DoorScript> ();
-					peoplePos.gameObject.GetComponent<DoorScript> ().clockwise = false;
-					peoplePos.gameObject.GetComponent<DoorScript> ().right = false;
-					leftdoors.Add (peoplePos.gameObject);
-				} else if (peoplePos.gameObject.name == "right_door_clockwise") {
-					peoplePos.gameObject.AddComponent<DoorScript> ();
-					peoplePos.gameObject.GetComponent<DoorScript> ().clockwise = true;
-					peoplePos.gameObject.GetComponent<DoorScript> ().right = true;
-					rightdoors.Add (peoplePos.gameObject);
-				} else if (peoplePos.gameObject.name == "right_door_anticlockwise") {
-					peoplePos.gameObject.AddComponent<DoorScript> ();
-					peoplePos.gameObject.GetComponent<DoorScript> ().clockwise = false;
-					peoplePos.gameObject.GetComponent<DoorScript> ().right = true;
-					rightdoors.Add (peoplePos.gameObject);
+			Transform[] children = Game.player.transform.parent.GetComponentsInChildren<Transform>();
+			foreach (Transform child in children) {
+				if (child.gameObject.name == "left_door_clockwise") {
+					child.gameObject.AddComponent<DoorScript> ();
+					child.gameObject.GetComponent<DoorScript> ().clockwise = true;
+					child.gameObject.GetComponent<DoorScript> ().right = false;
+					leftdoors.Add (child.gameObject);
+				} else if (child.gameObject.name == "left_door_anticlockwise") {
+					child.gameObject.AddComponent<DoorScript> ();
+					child.gameObject.GetComponent<DoorScript> ().clockwise = false;
+					child.gameObject.GetComponent<DoorScript> ().right = false;
+					leftdoors.Add (child.gameObject);
+				} else if (child.gameObject.name == "right_door_clockwise") {
+					child.gameObject.AddComponent<DoorScript> ();
+					child.gameObject.GetComponent<DoorScript> ().clockwise = true;
+					child.gameObject.GetComponent<DoorScript> ().right = true;
+					rightdoors.Add (child.gameObject);
+				} else if (child.gameObject.name == "right_door_anticlockwise") {
+					child.gameObject.AddComponent<DoorScript> ();
+					child.gameObject.GetComponent<DoorScript> ().clockwise = false;
+					child.gameObject.GetComponent<DoorScript> ().right = true;
+					rightdoors.Add (child.gameObject);
 				}
 			}
 

@@ -295,39 +295,38 @@ public class TrainManager : MonoBehaviour
     {
         position.Clear();
         value_difference.Clear();
-        TrackItem temp = t;
         t.GetComponent<TrainController>().FlushNextTrackItems();
-        TrackItem ctemp = FindlastItem(t);
-        int value = 0;
-        float last_position = ctemp.GetComponent<SplineWalkerDistance>().Distance;
-        switch (temp.GetComponent<TrainController>().direction)
+        TrackItem last = FindlastItem(t);
+        int sign = 0;
+        float last_position = last.GetComponent<SplineWalkerDistance>().Distance;
+        switch (t.GetComponent<TrainController>().direction)
         {
             case Direction.forward:
-                temp.GetComponent<TrainController>().direction = Direction.backward;
-                value = -1;
+                t.GetComponent<TrainController>().direction = Direction.backward;
+                sign = -1;
                 break;
             case Direction.backward:
-                temp.GetComponent<TrainController>().direction = Direction.forward;
-                value = 1;
+                t.GetComponent<TrainController>().direction = Direction.forward;
+                sign = 1;
                 break;
         }
-        temp.GetComponent<SplineWalkerDistance>().Distance = last_position;
-        temp.track_position = last_position;
-        GameController.trackManager.removeTrackItem(temp);
-        GameController.trackManager.AddTrackItem(temp);
+        t.GetComponent<SplineWalkerDistance>().Distance = last_position;
+        t.track_position = last_position;
+        GameController.trackManager.removeTrackItem(t);
+        GameController.trackManager.AddTrackItem(t);
         for (int i = 0; i < position.Count; i++)
         {
             if (i == 0)
             {
-                position[i].GetComponent<CompartmentController>().direction = temp.GetComponent<TrainController>().direction;
-                position[i].GetComponent<SplineWalkerDistance>().Distance = last_position - value_difference[i] * value;
-                position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i] * value;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
+                position[i].GetComponent<SplineWalkerDistance>().Distance = last_position - value_difference[i] * sign;
+                position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i] * sign;
                 position[i].track_position = position[i].GetComponent<CompartmentController>().current_position;
             }
             else if (i < position.Count)
             {
-                position[i].GetComponent<CompartmentController>().direction = temp.GetComponent<TrainController>().direction;
-                position[i].GetComponent<SplineWalkerDistance>().Distance = position[i - 1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i] * value;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
+                position[i].GetComponent<SplineWalkerDistance>().Distance = position[i - 1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i] * sign;
                 position[i].track_position = position[i].GetComponent<SplineWalkerDistance>().Distance;
             }
             GameController.trackManager.removeTrackItem(position[i]);
@@ -338,39 +337,38 @@ public class TrainManager : MonoBehaviour
     {
         position.Clear();
         value_difference.Clear();
-        TrackItem temp = t;
         t.GetComponent<TrainController>().FlushNextTrackItems();
-        TrackItem ctemp = FindlastItem(t);
-        int value = 0;
-        float last_position = ctemp.GetComponent<SplineWalkerDistance>().Distance;
-        switch (temp.GetComponent<TrainController>().direction)
+        TrackItem last = FindlastItem(t);
+        int sign = 0;
+        float last_position = last.GetComponent<SplineWalkerDistance>().Distance;
+        switch (t.GetComponent<TrainController>().direction)
         {
             case Direction.forward:
-                temp.GetComponent<TrainController>().direction = Direction.backward;
-                value = -1;
+                t.GetComponent<TrainController>().direction = Direction.backward;
+                sign = -1;
                 break;
             case Direction.backward:
-                temp.GetComponent<TrainController>().direction = Direction.forward;
-                value = 1;
+                t.GetComponent<TrainController>().direction = Direction.forward;
+                sign = 1;
                 break;
         }
-        temp.GetComponent<SplineWalkerDistance>().Distance = last_position;
-        temp.track_position = last_position;
-        GameController.trackManager.removeTrackItem(temp);
-        GameController.trackManager.AddTrackItem(temp);
+        t.GetComponent<SplineWalkerDistance>().Distance = last_position;
+        t.track_position = last_position;
+        GameController.trackManager.removeTrackItem(t);
+        GameController.trackManager.AddTrackItem(t);
         for (int i = 0; i < position.Count; i++)
         {
             if (i == 0)
             {
-                position[i].GetComponent<CompartmentController>().direction = temp.GetComponent<TrainController>().direction;
-                position[i].GetComponent<SplineWalkerDistance>().Distance = last_position - value_difference[i] * value;
-                position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i] * value;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
+                position[i].GetComponent<SplineWalkerDistance>().Distance = last_position - value_difference[i] * sign;
+                position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i] * sign;
                 position[i].track_position = position[i].GetComponent<CompartmentController>().current_position;
             }
             else if (i < position.Count)
             {
-                position[i].GetComponent<CompartmentController>().direction = temp.GetComponent<TrainController>().direction;
-                position[i].GetComponent<SplineWalkerDistance>().Distance = position[i - 1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i] * value;
+                position[i].GetComponent<CompartmentController>().direction = t.GetComponent<TrainController>().direction;
+                position[i].GetComponent<SplineWalkerDistance>().Distance = position[i - 1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i] * sign;
                 position[i].track_position = position[i].GetComponent<SplineWalkerDistance>().Distance;
             }
             GameController.trackManager.removeTrackItem(position[i]);

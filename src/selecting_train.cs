@@ -105,7 +105,7 @@ public class selecting_train : MonoBehaviour {
     public void selecting_engine(int engine)
     {
         // Distance along the spline at which the engine's front marker starts.
-        int count = 5;
+        int start_distance = 5;
         // Engine[0] is instantiated only as a marker carrying a SplineWalkerDistance; the visible
         // engine comes from indian_train_engines.
         Engine_point = (GameObject)Instantiate(mytrainenginespawner.Engine[0]);
@@ -120,10 +120,10 @@ public class selecting_train : MonoBehaviour {
         Compartment_point.GetComponent<SplineWalkerDistance>().Spline = mycurvyspline;
         Engine_model.GetComponent<PhysicalPosition>().reference[0] = Engine_point;
         Engine_model.GetComponent<PhysicalPosition>().reference[1] = Compartment_point;
-        Engine_model.GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance = count;
-        // The rear marker is one engine length further on: with count 5 and a 20-unit engine it
-        // starts at 25. The first carriage takes this marker as its front.
-        Engine_model.GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = count + Engine_model.GetComponent<TrainLength>().length;
+        Engine_model.GetComponent<PhysicalPosition>().reference[0].GetComponent<SplineWalkerDistance>().InitialDistance = start_distance;
+        // The rear marker is one engine length further on: with start_distance 5 and a 20-unit
+        // engine it starts at 25. The first carriage takes this marker as its front.
+        Engine_model.GetComponent<PhysicalPosition>().reference[1].GetComponent<SplineWalkerDistance>().InitialDistance = start_distance + Engine_model.GetComponent<TrainLength>().length;
     }
 
     void Update () {
