@@ -179,7 +179,7 @@ public class AssetsManager : MonoBehaviour
         req.Dispose();
     }
 
-    public bool SaveDownloadedAsset(WWW obj, string asset_name)
+    public bool SaveDownloadedAsset(WWW request, string asset_name)
     {
         try
         {
@@ -191,7 +191,7 @@ public class AssetsManager : MonoBehaviour
             }
 
             string fullPath = Application.persistentDataPath + "/assets/" + asset_name + ".assetBundles";
-            byte[] bytes = obj.bytes;
+            byte[] bytes = request.bytes;
             status += "\n before write";
             System.IO.File.WriteAllBytes(fullPath, bytes);
             status += "\n after write";

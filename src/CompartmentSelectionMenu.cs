@@ -107,14 +107,14 @@ public class CompartmentSelectionMenu : MonoBehaviour
 				}
 				compartments = MenuITS.trainmanagerTemp.GetCompartments (current_screen);
 
-				List<GameObject> tempList = new List<GameObject> ();
+				List<GameObject> clones = new List<GameObject> ();
 
 				for (int j = 0; j <compartments.Count; j++) {
-						GameObject tempgo = (GameObject)Instantiate (compartments [j]);
-						tempgo.transform.parent = Menu.MenuObjects.transform;
-						tempgo.transform.position = new Vector3 (-1000, UnityEngine.Random.Range (-1000, 1000), 0);
-						tempgo.transform.localScale = new Vector3 (17f, 17f, 17f);
-						tempList.Add (tempgo);
+						GameObject clone = (GameObject)Instantiate (compartments [j]);
+						clone.transform.parent = Menu.MenuObjects.transform;
+						clone.transform.position = new Vector3 (-1000, UnityEngine.Random.Range (-1000, 1000), 0);
+						clone.transform.localScale = new Vector3 (17f, 17f, 17f);
+						clones.Add (clone);
 
 						btns [j].gameObject.SetActive (true);
 						btns [j].gameObject.transform.FindChild ("image").GetComponent<Image> ().sprite = compartments [j].GetComponent<TrainData> ().TrainImage;
@@ -124,7 +124,7 @@ public class CompartmentSelectionMenu : MonoBehaviour
 				for (int j = compartments.Count; j<5; j++) {
 						btns [j].gameObject.SetActive (false);
 				}
-				compartments = tempList;
+				compartments = clones;
 				currentBtn = Mathf.Clamp (PlayerPrefs.GetInt ("gamedata_coach"), 0, compartments.Count - 1);
 				totalBtns = compartments.Count - 1;
 				ButtonClicked (currentBtn);

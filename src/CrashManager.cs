@@ -18,7 +18,6 @@ public class CrashManager : MonoBehaviour
 				MeshRenderer[] rendererComponent = target.GetComponentsInChildren<MeshRenderer> ();
 				SplineWalkerDistance[] swd = target.GetComponentsInChildren<SplineWalkerDistance> ();
 				TrackItem[] ti = target.GetComponentsInChildren<TrackItem> ();
-				PhysicalPosition[] pp = target.GetComponentsInChildren<PhysicalPosition> ();
 				TrainController[] tc = target.GetComponentsInChildren<TrainController> ();
 				CompartmentController[] cc = target.GetComponentsInChildren<CompartmentController> ();
 				Rigidbody[] rg = target.GetComponentsInChildren<Rigidbody> ();

@@ -50,11 +50,11 @@ public class EngineSelectionMenu : MonoBehaviour
 				List<GameObject> models = MenuITS.trainmanagerTemp.GetEngines (current_screen);
 
 				for (int j = 0; j < models.Count; j++) {
-						GameObject tempgo = (GameObject)Instantiate (models [j]);
-						tempgo.transform.parent = Menu.MenuObjects.transform;
-						tempgo.transform.position = new Vector3 (-1000, UnityEngine.Random.Range (-1000, 1000), 0);
-						tempgo.transform.localScale = new Vector3 (17f, 17f, 17f);
-						engines.Add (tempgo);
+						GameObject clone = (GameObject)Instantiate (models [j]);
+						clone.transform.parent = Menu.MenuObjects.transform;
+						clone.transform.position = new Vector3 (-1000, UnityEngine.Random.Range (-1000, 1000), 0);
+						clone.transform.localScale = new Vector3 (17f, 17f, 17f);
+						engines.Add (clone);
 
 						btns [j].gameObject.SetActive (true);
 						btns [j].gameObject.transform.FindChild ("image").GetComponent<Image> ().sprite = models [j].GetComponent<TrainData> ().TrainImage;

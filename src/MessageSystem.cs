@@ -144,11 +144,11 @@ public class MessageSystem : MonoBehaviour
 		yield return null;
 	}
 
-	public IEnumerator hudMessage(int a){
+	public IEnumerator hudMessage(int index){
 		StartCoroutine(showMenu());
-		yield return new WaitForSeconds(kind[a].duration);
+		yield return new WaitForSeconds(kind[index].duration);
 		// A message that has since taken the board keeps it until its own time is up.
-		if(messageText.text == kind[a].phrase)
+		if(messageText.text == kind[index].phrase)
 			StartCoroutine(HideMenu());
 		yield return null;
 	}
@@ -334,10 +334,10 @@ public class MessageSystem : MonoBehaviour
 		}
 	}
 
-	public void messageQueue(int q){
+	public void messageQueue(int index){
 		try{
 			if(Game.playerTrainManager.gameState == GameState.playing){
-				if(kind[q].priority == priorities.medium){
+				if(kind[index].priority == priorities.medium){
 					for(int i=0;i<queue.Count;i++){
 						if(kind[queue[i]].priority == priorities.low){
 							queue.RemoveAt (i);
@@ -348,13 +348,13 @@ public class MessageSystem : MonoBehaviour
 						StartCoroutine(HideMenu());
 					}
 				}
-				else if(kind[q].priority == priorities.high){
+				else if(kind[index].priority == priorities.high){
 					queue.Clear();	
 					if(messageDisplayed){
 						StartCoroutine(HideMenu());
 					}
 				}
-				queue.Add (q);
+				queue.Add (index);
 			}
 		}
 

@@ -77,7 +77,7 @@ public class TrainManager : MonoBehaviour
 
         CurvySpline tempspline = (CurvySpline)tempstation.GetComponent<SplineAlign>().Spline;
         Direction tempdirection = tempstation.GetComponent<StationController>().direction;
-        int dummy = 1;
+        int car_number = 1;
         if (tempstation.GetComponent<StationController>().station_id == Game.trackSet.stations[0] || tempstation.GetComponent<StationController>().station_id == Game.trackSet.stations[3])
         {
             switch (tempdirection)
@@ -161,8 +161,8 @@ public class TrainManager : MonoBehaviour
             comppartmentcontroller[i].GetComponent<CompartmentController>().direction = tempdirection;
             comppartmentcontroller[i].transform.parent = trains.transform;
             comppartmentcontroller[i].GetComponent<SplineWalkerDistance>().Spline = tempspline;
-            comppartmentcontroller[i].name = "compartment" + dummy;
-            dummy++;
+            comppartmentcontroller[i].name = "compartment" + car_number;
+            car_number++;
 
             compartments[i].gameObject.AddComponent<PhysicalPosition>();
             if (i == 0)
@@ -196,7 +196,7 @@ public class TrainManager : MonoBehaviour
         float tempdirectionvalue = 0;
 
         CurvySpline tempspline = (CurvySpline)tempstation.GetComponent<SplineAlign>().Spline;
-        int dummy = 1;
+        int car_number = 1;
         Direction tempdirection = tempstation.GetComponent<StationController>().direction;
 
         if (tempdirection == Direction.forward)
@@ -250,8 +250,8 @@ public class TrainManager : MonoBehaviour
                 temp_indian_compartment[j].GetComponent<SplineWalkerDistance>().Spline = tempspline;
                 temp_indian_compartment[j].GetComponent<CompartmentController>().direction = tempdirection;
                 compartments[i].GetComponent<PhysicalPosition>().reference[j] = temp_indian_compartment[j];
-                temp_indian_compartment[j].name = "compartment" + (dummy);
-                dummy++;
+                temp_indian_compartment[j].name = "compartment" + (car_number);
+                car_number++;
             }
 
             if (i == 0)

@@ -592,7 +592,7 @@ public class TrainPathFinder : MonoBehaviour
 
 	public void getPermissionForPath(PathType current_path)
 	{
-		bool flag = true;
+		bool setSignalsRed = true;
 		for (int i = 0; i < current_path.path.Count; i++)
 		{
 			switch (current_path.path[i].trackItemType)
@@ -618,7 +618,7 @@ public class TrainPathFinder : MonoBehaviour
 				}
 				break;
 			case TrackItemType.Signal:
-				if (flag)
+				if (setSignalsRed)
 				{
 					current_path.path[i].GetComponent<SignalController>().state = SignalState.Red;
 				}

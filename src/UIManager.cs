@@ -21,9 +21,9 @@ public class UIManager : MonoBehaviour {
     		AdScript.adscriptInit = false;
     		if(PlayerPrefs.GetInt("showAd")==1)
     		{
-    			GameObject temp = (GameObject) GameObject.Instantiate(Resources.Load("Asset" + Menu.level + "/AdObject"));
-        		GameObject.DontDestroyOnLoad(temp);
-        		adObject = temp.GetComponent<AdScript>();
+    			GameObject adObjectClone = (GameObject) GameObject.Instantiate(Resources.Load("Asset" + Menu.level + "/AdObject"));
+        		GameObject.DontDestroyOnLoad(adObjectClone);
+        		adObject = adObjectClone.GetComponent<AdScript>();
     		}
     	}
     	else
